@@ -1,0 +1,16 @@
+namespace TelraNix.Bastille.Achievements
+{
+    internal class SecretsRevealedAchievement : GameStateAchievement
+    {
+        private readonly int Num;
+
+        /// <summary>
+        /// Met once the found secret room count is at least Num.
+        /// </summary>
+        public override bool CheckIfAccomplished(GameState gameState)
+        {
+            int secretRoomCount = gameState.GetSecretRoomsFound();
+            return secretRoomCount >= Num;
+        }
+    }
+}

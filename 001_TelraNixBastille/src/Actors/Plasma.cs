@@ -1,0 +1,9 @@
+namespace TelraNix.Bastille.Actors {
+    /// <summary>
+    /// Sets no flags and overrides nothing, so all behaviour comes from Material.
+    /// </summary>
+    class Plasma : Material {
+        public Plasma() {
+        }
+    }
+}
