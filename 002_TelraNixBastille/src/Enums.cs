@@ -14,6 +14,10 @@ namespace TelraNix.Bastille {
         Down,
         Left,
         Right,
+        North = Up,
+        South = Down,
+        West = Left,
+        East = Right,
     }
     public enum RotationDirections {
         None,
