@@ -1,6 +1,5 @@
 using System;
 using TelraNix.Bastille.Actors;
-using TelraNix.Bastille.Behaviors;
 
 namespace TelraNix.Bastille
 {

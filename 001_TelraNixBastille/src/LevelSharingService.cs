@@ -86,6 +86,8 @@ namespace TelraNix.Bastille {
                     Port = i;
                 } catch (Exception exc) {
                     Console.WriteLine("Failed to bind port {0}: {1}", i, exc);
+                    // A listener whose Start failed is disposed, so the next port needs a new one.
+                    HttpListener = new HttpListener();
                     continue;
                 }
 
@@ -111,6 +113,9 @@ namespace TelraNix.Bastille {
 
         static IEnumerator<object> RequestTask (HttpListenerContext context) {
             using (var response = context.Response) {
+                // .NET's managed listener closes the connection again when the response is
+                // disposed, which would cut off the next request on a kept-alive connection.
+                response.KeepAlive = false;
                 IEnumerator<object> handler = null;
 
                 var path = context.Request.Url.AbsolutePath;

@@ -36,7 +36,7 @@ namespace TelraNix.Bastille
         {
             string path = Path.GetTempPath();
             var debugLog = new TextWriterTraceListener(File.CreateText(path + @"EscapeGoat_DebugLog.txt"));
-            Debug.Listeners.Add(debugLog);
+            Trace.Listeners.Add(debugLog);
 
             try
             {

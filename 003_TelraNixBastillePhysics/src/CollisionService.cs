@@ -273,7 +273,7 @@ namespace TelraNix.Bastille.Physics
                         continue;
                     }
                     AreaCollisions collisionResults = testThisKinematic.CollidesWithMeKinematic(push.Body, push.Direction, push.Speed, moveForward);
-                    if (collisionResults == AreaCollisions.NoCollision)
+                    if (collisionResults == AreaCollisions.None)
                     {
                         continue;
                     }
@@ -286,7 +286,7 @@ namespace TelraNix.Bastille.Physics
                     }
                     else if (push.Direction == Directions.Up &&
                             testThisKinematic.IsSupportedBy(push.Body) &&
-                            push.Force > Forces.LowPush)
+                            push.Force > Forces.LightPush)
                     {
                         blocking = false; // We are supported, so we don't get blocked.
                     }
@@ -350,7 +350,7 @@ namespace TelraNix.Bastille.Physics
                         continue;
                     }
                     AreaCollisions collisionResults = testThisKinematic.CollidesWithMeKinematic(checkBody, Directions.None, 0, false);
-                    if (collisionResults == AreaCollisions.NoCollision)
+                    if (collisionResults == AreaCollisions.None)
                     {
                         continue;
                     }
@@ -400,7 +400,7 @@ namespace TelraNix.Bastille.Physics
                         continue;
                     }
                     AreaCollisions collisionResults = testThisKinematic.CollidesWithMeKinematic(checkBody, adjacentDirection, 1, true);
-                    if (collisionResults == AreaCollisions.NoCollision)
+                    if (collisionResults == AreaCollisions.None)
                     {
                         continue;
                     }
@@ -610,7 +610,7 @@ namespace TelraNix.Bastille.Physics
         public FeetSupportedStatuses GetFeetSupportedStatus(DynamicBody creatureBody, out Corners corner)
         {
             corner = Corners.None;
-            if (creatureBody.IsExpired) return FeetSupportedStatuses.NotSupported;
+            if (creatureBody.IsExpired) return FeetSupportedStatuses.NeitherFoot;
             Directions edge = creatureBody.FeetDirection;
             Rectangle myBox = creatureBody.Hitbox.Rect;
             int leftFoot, rightFoot;
@@ -659,12 +659,12 @@ namespace TelraNix.Bastille.Physics
 
             if (leftCovered)
             {
-                if (rightCovered) return FeetSupportedStatuses.BothFeetSupported;
+                if (rightCovered) return FeetSupportedStatuses.BothFeet;
             }
             if (!leftCovered && !rightCovered)
             {
                 corner = Corners.None;
-                return FeetSupportedStatuses.NotSupported;
+                return FeetSupportedStatuses.NeitherFoot;
             }
 
             // Exactly one end is covered from here on.
@@ -681,7 +681,7 @@ namespace TelraNix.Bastille.Physics
                     case Directions.Right:
                         corner = Corners.BottomLeft; break;
                 }
-                return FeetSupportedStatuses.OneFootSupported;
+                return FeetSupportedStatuses.LeftFootOnly;
             }
             else
             {
@@ -696,7 +696,7 @@ namespace TelraNix.Bastille.Physics
                     case Directions.Right:
                         corner = Corners.TopLeft; break;
                 }
-                return FeetSupportedStatuses.OneFootUnsupported;
+                return FeetSupportedStatuses.RightFootOnly;
             }
         }
 
@@ -787,9 +787,11 @@ namespace TelraNix.Bastille.Physics
                 {
                     _dynamicBodies.Remove(remove as DynamicBody);
                 }
+                // The body is still in the sector it was put in last frame, wherever it moved since.
+                ScreenSector sector;
+                if (!_bodyTable.TryGetValue(remove, out sector)) sector = GetSectorForPosition(remove.PositionSubPx);
                 _bodyTable.Remove(remove);
                 _allBodies.Remove(remove);
-                ScreenSector sector = GetSectorForPosition(remove.PositionSubPx);
                 sector.RemoveBody(remove);
             }
             _bodiesToRemove.Clear();

@@ -6,7 +6,6 @@ using TelraNix;
 using TelraNix.Bastille;
 using TelraNix.Bastille.Physics.Dynamics;
 using TelraNix.Bastille.Physics;
-using TelraNix.Bastille.Rules.GameMechanics;
 using Microsoft.Xna.Framework;
 
 namespace TelraNix.Bastille.Physics

@@ -142,7 +142,7 @@ namespace TelraNix.Bastille.Actors
                 }
                 else if (DynamicBody.VelocityX < 0)
                 {
-                    Sprite.Rotator.AutoRotate(RotationDirections.CounterClockwise, 4);
+                    Sprite.Rotator.AutoRotate(RotationDirections.Counterclockwise, 4);
                 }
                 else
                 {

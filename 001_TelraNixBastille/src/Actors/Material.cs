@@ -50,7 +50,7 @@ namespace TelraNix.Bastille.Actors
         /// An instance field on a shared object: TNT changes it, and the change remains for the
         /// next use.
         /// </summary>
-        protected Anim DebrisIndex = AnimFactory.CreateSingle(TileSets.Gadgets, 6, layerDepth: 7);
+        protected Anim DebrisIndex = AnimFactory.CreateSingle(TileSets.Gadgets, 6, 7);
     }
 
     class Metal : Material

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Microsoft.Xna.Framework;
 using TelraNix.Bastille.UI;
+using TelraNix.Bastille.Graphics;
 
 namespace TelraNix.Bastille.Editor
 {
@@ -112,6 +113,11 @@ namespace TelraNix.Bastille.Editor
             _txtCurrentPath.DrawPosition = new PointPx(TopLeftPosition.X + 64,
                 TopLeftPosition.Y + 64);
             base.Update(gameTime);
+        }
+        protected override void DrawMe(RenderGroup rg)
+        {
+            _txtCurrentPath.Draw(rg);
+            base.DrawMe(rg);
         }
         /// <summary>
         /// Closing the window, by OK or Back, closes the whole dialog.

@@ -48,7 +48,7 @@ namespace TelraNix.Bastille.Graphics
             {
                 graphicsDevice.SetRenderTarget(saveCurrentFramebufferContentsTo);
                 spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque);
-                spriteBatch.Draw(retVal.OldRenderTargets[0].RenderTarget, Vector2.Zero, Color.White);
+                spriteBatch.Draw(retVal.OldRenderTargets[0].RenderTarget as RenderTarget2D, Vector2.Zero, Color.White);
                 spriteBatch.End();
             }
 

@@ -25,7 +25,7 @@ namespace TelraNix.Bastille.Graphics
         public TextureProvider(SpriteBatch spriteBatch, ContentManager content)
         {
             TexTable = new Dictionary<TileSets, Texture2D>();
-            TexTable[TileSets.AldatoLogo] = content.Load<Texture2D>("Graphics/ALDATO_Logo");
+            TexTable[TileSets.MtbLogo] = content.Load<Texture2D>("Graphics/ALDATO_Logo");
             TexTable[TileSets.Controller] = content.Load<Texture2D>("Graphics/xbox_controller");
             TexTable[TileSets.Particles] = content.Load<Texture2D>("Graphics/Particles");
             TexTable[TileSets.Gadgets] = content.Load<Texture2D>("Graphics/Gadgets");

@@ -6,8 +6,6 @@ using TelraNix.Bastille.Editor.RoomEdit;
 using TelraNix.Bastille.Physics;
 using Microsoft.Xna.Framework;
 using Newtonsoft.Json;
-using Squared.Game;
-using Squared.Render;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -351,9 +349,9 @@ namespace TelraNix.Bastille.LevelData
 		public void SetAltTileset(RoomLocation loc, bool b)
 		{
 			Layers.AltTileset[loc.X, loc.Y] = (byte)(b ? 1 : 0);
-			var foregroundLoc = new RoomLocation(loc.X, loc.Y, RoomLayers.ForegroundBottom);
+			var foregroundLoc = new RoomLocation(loc.X, loc.Y, RoomLayers.Main);
 			LayerChanged(this, foregroundLoc);
-			var backgroundLoc = new RoomLocation(loc.X, loc.Y, RoomLayers.Background);
+			var backgroundLoc = new RoomLocation(loc.X, loc.Y, RoomLayers.Backdrop);
 			LayerChanged(this, backgroundLoc);
 		}
 		internal bool GetAltTileset(RoomLocation loc)
@@ -387,7 +385,7 @@ namespace TelraNix.Bastille.LevelData
 				{
 					var thing = BgLayer[x, y];
 					if (thing.ThingType == ThingTypes.BackgroundLight)
-						LayerChanged(this, new RoomLocation(x, y, RoomLayers.Background));
+						LayerChanged(this, new RoomLocation(x, y, RoomLayers.Backdrop));
 				}
 			}
 
@@ -396,29 +394,29 @@ namespace TelraNix.Bastille.LevelData
 		}
 
 		/// <summary>
-		/// Steps the chosen layer one level forward and wraps past Night back to HighNoon. An
+		/// Steps the chosen layer one level forward and wraps past Midnight back to HighNoon. An
 		/// unknown layer changes nothing but still raises the change events.
 		/// </summary>
 		public void NextLightLevel(LightingLayers layer)
 		{
 			if (layer == LightingLayers.Foreground)
 			{
-				if ((++Lighting.ForegroundLevel) > LightLevels.Night)
+				if ((++Lighting.ForegroundLevel) > LightLevels.Midnight)
 					Lighting.ForegroundLevel = LightLevels.HighNoon;
 			}
 			else if (layer == LightingLayers.ForegroundBottom)
 			{
-				if ((++Lighting.ForegroundLevelBottom) > LightLevels.Night)
+				if ((++Lighting.ForegroundLevelBottom) > LightLevels.Midnight)
 					Lighting.ForegroundLevelBottom = LightLevels.HighNoon;
 			}
 			else if (layer == LightingLayers.Background)
 			{
-				if ((++Lighting.BackgroundLevel) > LightLevels.Night)
+				if ((++Lighting.BackgroundLevel) > LightLevels.Midnight)
 					Lighting.BackgroundLevel = LightLevels.HighNoon;
 			}
 			else if (layer == LightingLayers.BackgroundBottom)
 			{
-				if ((++Lighting.BackgroundLevelBottom) > LightLevels.Night)
+				if ((++Lighting.BackgroundLevelBottom) > LightLevels.Midnight)
 					Lighting.BackgroundLevelBottom = LightLevels.HighNoon;
 			}
 
@@ -472,7 +470,7 @@ namespace TelraNix.Bastille.LevelData
 			{
 				for (int i = 0; i < Width; i++)
 				{
-					var sloc = new RoomLocation(i,j,RoomLayers.Background);
+					var sloc = new RoomLocation(i,j,RoomLayers.Backdrop);
 
 					// Marked cells use the room's alt tileset; all others use the zone's.
 					var setTileset = Layers.AltTileset[i, j] != 0 ? AltTileset : zoneTileset;
@@ -562,7 +560,7 @@ namespace TelraNix.Bastille.LevelData
 				else
 				{
 					ThingDef returnValue;
-					if(type == RoomLayers.Background)
+					if(type == RoomLayers.Backdrop)
 						returnValue = BgLayer[loc.X, loc.Y];
 					else
 						returnValue = MainLayer[loc.X, loc.Y];
@@ -588,7 +586,7 @@ namespace TelraNix.Bastille.LevelData
 					if(LayerChanged != null)
 						LayerChanged(this, loc);
 				}
-				else if(loc.Layer == RoomLayers.ForegroundBottom)
+				else if(loc.Layer == RoomLayers.Main)
 				{
 					if(value.IsMechanism)
 						throw new InvalidOperationException("Cannot add mechanism to thing layer");
@@ -640,7 +638,7 @@ namespace TelraNix.Bastille.LevelData
 		{
 			ThingDef thingA, thingB;
 
-			var layer = pos.Layer == RoomLayers.ForegroundBottom ? MainLayer : BgLayer;
+			var layer = pos.Layer == RoomLayers.Main ? MainLayer : BgLayer;
 
 			switch (rs)
 			{

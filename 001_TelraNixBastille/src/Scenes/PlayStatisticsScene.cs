@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using TelraNix.Bastille.UI;
+using TelraNix.Bastille.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -92,6 +93,7 @@ namespace TelraNix.Bastille.Scenes
 
 			AddChildControl(Fader);
 			Focused += new EventHandler(PlayStatisticsScene_Focused);
+			Closed += new EventHandler(_storyViewer_Closed);
 			// Stays hidden until focused; the Focused handler fills in the text and starts the
 			// fade-in.
 			Visible = false;

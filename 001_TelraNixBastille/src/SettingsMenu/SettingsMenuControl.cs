@@ -228,5 +228,10 @@ namespace TelraNix.Bastille.SettingsMenu
 
             base.Update(gameTime);
         }
+
+        protected override void DrawMe(RenderGroup rg)
+        {
+            _gamepadNotificationSprite.Draw(rg);
+        }
     }
 }

@@ -1,6 +1,5 @@
 using TelraNix.Bastille.Graphics;
 using TelraNix.Bastille.Physics;
-using TelraNix.Bastille.Sound;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -4,7 +4,6 @@ using TelraNix.Bastille.Audio;
 using TelraNix.Bastille;
 using TelraNix.Bastille.Graphics;
 using TelraNix.Bastille.LevelData;
-using TelraNix.Bastille.Gui;
 using TelraNix.Bastille.Physics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -28,6 +27,19 @@ namespace TelraNix.Bastille.Actors.Gadgets
         private PointPx Gear1Position;
         private PointPx Gear2Position;
         private int RotationRate;
+
+        /// <summary>
+        /// Speed, direction and the reverse flag come from the mechanism's chain driver settings.
+        /// </summary>
+        public ChainDriver(MechanismDef def)
+        {
+            SourceDef = def;
+            MoveSpeed = def.ChainDriver.MoveSpeed;
+            Direction = def.ChainDriver.Direction;
+            BackwardsWhenUnpowered = def.ChainDriver.ReverseWhenUnpowered;
+            Gear1 = new Sprite(SpriteLayers.EnvironmentBackgroundChainGears, AnimFactory.CreateSingle(TileSets.Gadgets, 11, 2));
+            Gear2 = new Sprite(SpriteLayers.EnvironmentBackgroundChainGears, AnimFactory.CreateSingle(TileSets.Gadgets, 11, 2));
+        }
 
         internal override void OnAfterAddToRoom()
         {
@@ -114,7 +126,7 @@ namespace TelraNix.Bastille.Actors.Gadgets
         {
             base.UpdateEditorOverlay();
 
-            if (Direction != Directions.None && MoveSpeed != MoveSpeeds.Stop)
+            if (Direction != Directions.None && MoveSpeed != MoveSpeeds.DoesNotMove)
             {
                 int arrowIndex = (int)MoveSpeed - 1;
                 // Math.Max keeps the arrow index from going negative.

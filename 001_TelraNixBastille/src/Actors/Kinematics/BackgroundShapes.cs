@@ -42,7 +42,7 @@ namespace TelraNix.Bastille.Actors.Kinematics
         #endregion
 
         public BackgroundShapes(ThingDef thingDef, TileSets tileSet)
-            : base(KinematicMovingTypes.Still, true, ClippingModes.IntersectsAny, tileSet)
+            : base(KinematicMovingTypes.Stationary, true, ClippingModes.IntangibleToAll, tileSet)
         {
             Sprite.Layer = SpriteLayers.BackgroundShapes;
             // A StyleIndex outside 0 to 10 throws IndexOutOfRangeException on the array reads.

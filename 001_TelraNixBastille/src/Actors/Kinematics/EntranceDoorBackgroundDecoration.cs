@@ -8,7 +8,7 @@ namespace TelraNix.Bastille.Actors.Kinematics
     internal class EntranceDoorBackgroundDecoration : KinematicActor
     {
         public EntranceDoorBackgroundDecoration(TileSets tileSet)
-            : base(KinematicMovingTypes.Still, true, ClippingModes.IntersectsAny, tileSet)
+            : base(KinematicMovingTypes.Stationary, true, ClippingModes.IntangibleToAll, tileSet)
         {
             // Decoration only: it skips intersection detection and ignores switches.
             this.Body.SuspendIntersectionDetection = true;

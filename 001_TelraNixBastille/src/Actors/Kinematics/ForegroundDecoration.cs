@@ -2,19 +2,16 @@ using TelraNix.Bastille.Actors.Logically;
 using TelraNix.Bastille.Graphics;
 using TelraNix.Bastille.LevelData;
 using TelraNix.Bastille.Physics;
-using TelraNix.Bastille.Scribblings;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
-
-using Par = TelraNix.Bastille.PhysicsConstants;
 
 namespace TelraNix.Bastille.Actors.Kinematics
 {
     class ForegroundDecoration : KinematicActor
     {
         public ForegroundDecoration(LevelData.ThingDef thingDef, TileSets tileSet)
-            : base(KinematicMovingTypes.Reactive, skipJump: true, clipMode: ClippingModes.AllSolid, tileSet: tileSet)
+            : base(KinematicMovingTypes.MovingFree, skipJump: true, clipMode: ClippingModes.ClipsAllBodyTypes, tileSet: tileSet)
         {
             Body.IgnoreSwitches = true;
             // StyleIndex is added to 4, so style 0 uses 4 and style 2 uses 6.

@@ -1,8 +1,6 @@
 using TelraNix.Bastille;
 using TelraNix.Bastille.LevelData;
-using TelraNix.Bastille.Effects;
 using TelraNix.Bastille.Input;
-using TelraNix.Bastille.Gui;
 using Microsoft.Xna.Framework;
 
 namespace TelraNix.Bastille.Editor.RoomEdit
@@ -34,9 +32,8 @@ namespace TelraNix.Bastille.Editor.RoomEdit
             _myCheatSheet.AddElement(_csPaintNormal);
 
             _csSetAltTileset = new CheatSheetElement("Change Alt Tileset");
-            // The alt-tileset change is bound to the alternate cursor only, with mouse input
-            // excluded.
-            _csSetAltTileset.SetMappedAction(MyController.AltCursor, allowMouse:false);
+            // The alt-tileset change is bound to the alternate cursor's left and right only.
+            _csSetAltTileset.SetMappedAction(MyController.AltCursor, horizontalOnly:true);
             _myCheatSheet.AddElement(_csSetAltTileset);
 
             _myCheatSheet.AddElement(WorldEditorBase.CsPlayLevel);

@@ -1,0 +1,12 @@
+namespace TelraNix.Bastille.Actors.Dynamics
+{
+    public enum CreaturePoses
+    {
+        Idle,
+        Walking,
+        Jumping,
+        Falling,
+        Dashing,
+        Teleporting
+    }
+}

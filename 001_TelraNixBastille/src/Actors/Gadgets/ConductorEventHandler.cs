@@ -1,0 +1,4 @@
+namespace TelraNix.Bastille.Actors.Gadgets
+{
+    internal delegate void ConductorEventHandler(Conductor conductor);
+}

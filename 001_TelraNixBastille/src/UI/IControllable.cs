@@ -1,0 +1,9 @@
+namespace TelraNix.Bastille.UI
+{
+    /// <summary>
+    /// Marks a control that reads the player's input itself.
+    /// </summary>
+    interface IControllable
+    {
+    }
+}

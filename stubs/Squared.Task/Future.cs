@@ -1,0 +1,58 @@
+// Stand-in for the Squared.Task library: helpers that make futures from work run on another thread.
+
+using System;
+using SysTask = System.Threading.Tasks.Task;
+
+namespace Squared.Task
+{
+    public static class Future
+    {
+        /// <summary>
+        /// Runs action on a thread-pool worker; the future completes when it returns, or fails
+        /// with what it throws.
+        /// </summary>
+        public static Future<object> RunInThread(Action action)
+        {
+            return RunInThread<object>(() =>
+            {
+                action();
+                return null;
+            });
+        }
+
+        public static Future<T> RunInThread<T>(Func<T> func)
+        {
+            return FromTask(SysTask.Run(func));
+        }
+
+        internal static Future<object> FromTask(SysTask task)
+        {
+            var future = new Future<object>();
+            task.ContinueWith(t =>
+            {
+                if (t.IsFaulted)
+                    future.Fail(t.Exception.InnerException);
+                else if (t.IsCanceled)
+                    future.Fail(new OperationCanceledException());
+                else
+                    future.SetResult(null);
+            });
+            return future;
+        }
+
+        internal static Future<T> FromTask<T>(System.Threading.Tasks.Task<T> task)
+        {
+            var future = new Future<T>();
+            task.ContinueWith(t =>
+            {
+                if (t.IsFaulted)
+                    future.Fail(t.Exception.InnerException);
+                else if (t.IsCanceled)
+                    future.Fail(new OperationCanceledException());
+                else
+                    future.SetResult(t.Result);
+            });
+            return future;
+        }
+    }
+}

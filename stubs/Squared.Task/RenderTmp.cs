@@ -1,0 +1,1 @@
+namespace Squared.Render { internal class RenderPlaceholder { } }
