@@ -9,16 +9,22 @@ using TelraNix.Bastille.SettingsMenu;
 using TelraNix.Bastille.UI;
 using Xunit;
 
+// The game keeps its settings folder, the player's controller, the focused control and the
+// audio device in static state, so the test classes that touch them must not run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>
     /// Drives the Settings screen as the title menu opens it, a frame at a time, with the keys
-    /// held in each frame; the settings folder is a temporary one.
+    /// held in each frame; the settings folder is a temporary one. KeyMapperDialog plays a sound
+    /// on a refused key, so these run beside the loaded game content.
     /// </summary>
-    [Collection("User settings")]
+    [Collection("Game content")]
     public class SettingsTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "tnb-settings-" + Guid.NewGuid().ToString("N"));
+        private readonly string _savedDataDirectory = Settings.DataDirectory;
 
         public SettingsTests()
         {
@@ -28,6 +34,7 @@ namespace Tests
 
         public void Dispose()
         {
+            Settings.DataDirectory = _savedDataDirectory;
             if (Directory.Exists(_folder))
                 Directory.Delete(_folder, true);
         }

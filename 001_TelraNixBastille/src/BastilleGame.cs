@@ -61,9 +61,10 @@ namespace TelraNix.Bastille
 		}
 
 		/// <summary>
-		/// Fullscreen modes fill the desktop: Fullscreen keeps the screen's shape with black bars,
-		/// Fullscreen Expanded stretches it over the whole display. Windowed shows the screen
-		/// pixel for pixel in a window, Windowed Reduced at half that size.
+		/// Fullscreen modes cover the whole desktop with a borderless window: Fullscreen keeps
+		/// the screen's shape with black bars, Fullscreen Expanded stretches it over the whole
+		/// display. Windowed shows the screen pixel for pixel in a window, Windowed Reduced at
+		/// half that size; both are centred on the desktop.
 		/// </summary>
 		public static void UpdateDisplayMode(GraphicsSettings settings)
 		{
@@ -74,27 +75,25 @@ namespace TelraNix.Bastille
 		{
 			_resolutionMode = mode;
 			DisplayMode desktop = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode;
-			switch (mode)
+			int width = desktop.Width;
+			int height = desktop.Height;
+			if (mode == ResolutionModes.Windowed)
 			{
-				case ResolutionModes.FullscreenFramed:
-				case ResolutionModes.FullscreenExpanded:
-					_graphics.HardwareModeSwitch = false;
-					_graphics.IsFullScreen = true;
-					_graphics.PreferredBackBufferWidth = desktop.Width;
-					_graphics.PreferredBackBufferHeight = desktop.Height;
-					break;
-				case ResolutionModes.Windowed:
-					_graphics.IsFullScreen = false;
-					_graphics.PreferredBackBufferWidth = Screen.Width;
-					_graphics.PreferredBackBufferHeight = Screen.Height;
-					break;
-				case ResolutionModes.WindowedReduced:
-					_graphics.IsFullScreen = false;
-					_graphics.PreferredBackBufferWidth = Screen.Width / 2;
-					_graphics.PreferredBackBufferHeight = Screen.Height / 2;
-					break;
+				width = Screen.Width;
+				height = Screen.Height;
 			}
+			else if (mode == ResolutionModes.WindowedReduced)
+			{
+				width = Screen.Width / 2;
+				height = Screen.Height / 2;
+			}
+
+			bool fullscreen = mode == ResolutionModes.FullscreenFramed || mode == ResolutionModes.FullscreenExpanded;
+			Window.IsBorderless = fullscreen;
+			_graphics.PreferredBackBufferWidth = width;
+			_graphics.PreferredBackBufferHeight = height;
 			_graphics.ApplyChanges();
+			Window.Position = new Point((desktop.Width - width) / 2, (desktop.Height - height) / 2);
 		}
 
 		protected override void LoadContent()
@@ -129,20 +128,24 @@ namespace TelraNix.Bastille
 		{
 			SceneManager.Draw(_renderGroup);
 
-			GraphicsDevice.SetRenderTarget(_screenTarget);
+			// The scene is drawn on the virtual screen, which is then scaled into the window.
+			BeginBatch(_spriteBatch);
+			var screen = ApplyRenderTarget.Temporarily(GraphicsDevice, _spriteBatch, _screenTarget, BeginBatch);
 			GraphicsDevice.Clear(Color.Black);
-			_spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp);
 			_renderGroup.Execute(_spriteBatch);
-			_spriteBatch.End();
+			screen.Restore();
 
-			GraphicsDevice.SetRenderTarget(null);
 			GraphicsDevice.Clear(Color.Black);
 			Screen.DrawArea = GetDrawArea(GraphicsDevice.PresentationParameters.BackBufferWidth, GraphicsDevice.PresentationParameters.BackBufferHeight);
-			_spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque, SamplerState.LinearClamp);
 			_spriteBatch.Draw(_screenTarget, Screen.DrawArea, Color.White);
 			_spriteBatch.End();
 
 			base.Draw(gameTime);
+		}
+
+		private static void BeginBatch(SpriteBatch spriteBatch)
+		{
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.LinearClamp);
 		}
 
 		/// <summary>

@@ -13,6 +13,11 @@ namespace TelraNix.Bastille.Editor
     {
         const int HotkeyColumnWidthPx = 96;
 
+        /// <summary>
+        /// Keeps the first row clear of the sheet's subtitle, which sits 6px above it.
+        /// </summary>
+        const int TopMarginPx = 12;
+
         readonly TextSprite _hotkeySprite;
         readonly TextSprite _upperLineSprite;
         readonly TextSprite _lowerLineSprite;
@@ -63,9 +68,10 @@ namespace TelraNix.Bastille.Editor
 
         protected override void OnPositionChanged()
         {
-            _hotkeySprite.DrawPosition = TopLeftPosition;
-            _upperLineSprite.DrawPosition = new PointPx(TopLeftPosition.X + HotkeyColumnWidthPx, TopLeftPosition.Y);
-            _lowerLineSprite.DrawPosition = new PointPx(TopLeftPosition.X + HotkeyColumnWidthPx, TopLeftPosition.Y + CheatSheetViewer.LineSpacing);
+            int y = TopLeftPosition.Y + TopMarginPx;
+            _hotkeySprite.DrawPosition = new PointPx(TopLeftPosition.X, y);
+            _upperLineSprite.DrawPosition = new PointPx(TopLeftPosition.X + HotkeyColumnWidthPx, y);
+            _lowerLineSprite.DrawPosition = new PointPx(TopLeftPosition.X + HotkeyColumnWidthPx, y + CheatSheetViewer.LineSpacing);
         }
 
         protected override void DrawMe(RenderGroup rg)

@@ -68,11 +68,6 @@ namespace TelraNix.Bastille.Editor
             AddChildControl(_openDialog);
         }
 
-        public WorldDef World
-        {
-            get { return _world; }
-        }
-
         internal static CheatSheetElement CreateElement(string upperLine, PlayerActions action)
         {
             var element = new CheatSheetElement(upperLine);
@@ -110,7 +105,7 @@ namespace TelraNix.Bastille.Editor
             }
             else if (MyController.IsActionNew(CsSave.MappedAction))
             {
-                _saveDialog.SetFileAndFolder(_world.Filename == null ? null : Path.GetFileName(_world.Filename), WorldDef.CustomWorldsDirectory);
+                _saveDialog.SetFileAndFolder(_world.Filename, WorldDef.CustomWorldsDirectory);
                 _saveDialog.Focus();
             }
             else if (MyController.IsActionNew(CsOpen.MappedAction))
@@ -171,6 +166,12 @@ namespace TelraNix.Bastille.Editor
 
         public override void Update(GameTime gameTime)
         {
+            // Coming back to the editor after playing the room returns to the room editor if it
+            // was open.
+            if (HasExclusiveFocus && _roomEditor.Visible)
+            {
+                _roomEditor.Focus();
+            }
             // The commands show only while this top level takes them, not under the room editor
             // or a file dialog.
             _cheatSheetViewer.Visible = HasExclusiveFocus;
@@ -179,10 +180,14 @@ namespace TelraNix.Bastille.Editor
 
         protected override void DrawMe(RenderGroup rg)
         {
-            // The room editor draws the room itself while it is open.
+            // The room editor draws the room itself while it is open; a file dialog covers the
+            // title and file name.
             if (!_roomEditor.Visible)
             {
                 _roomEditor.DrawRoom(rg);
+            }
+            if (HasExclusiveFocus)
+            {
                 _titleText.Draw(rg);
                 _fileText.Draw(rg);
             }

@@ -11,8 +11,8 @@ namespace TelraNix.Bastille.Input
         /// <summary>
         /// In frames: a held direction repeats after RepeatDelay, then every RepeatInterval.
         /// </summary>
-        const int RepeatDelay = 20;
-        const int RepeatInterval = 5;
+        const int RepeatDelay = 30;
+        const int RepeatInterval = 6;
 
         readonly EntityController _controller;
         readonly PlayerActions _up, _down, _left, _right;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Steamworks;
 using TelraNix.Bastille.Achievements;
@@ -19,7 +18,7 @@ namespace TelraNix.Bastille.Scenes
 
 		public WorldDef MyWorldDef { get; private set; }
 		public GameState GameState { get; private set; }
-		public ActionSceneModes Mode { get; private set; }
+		private ActionSceneModes _mode;
 
 		/// <summary>
 		/// A null gameState starts a new run.
@@ -28,7 +27,7 @@ namespace TelraNix.Bastille.Scenes
 		{
 			MyWorldDef = world;
 			GameState = gameState ?? new GameState();
-			Mode = mode;
+			_mode = mode;
 
 			RoomDef roomDef = world.Rooms[0];
 			_room = new Room(roomDef, roomDef.DefaultTileset, false);
@@ -55,7 +54,7 @@ namespace TelraNix.Bastille.Scenes
 			else if (MyController.IsActionNew(PlayerActions.Back) || MyController.IsActionNew(PlayerActions.Pause))
 			{
 				_room = null;
-				SceneManager.EnterScene(Mode == ActionSceneModes.SingleRoomFromEditor ? GameScenes.Editor : GameScenes.SplashScreen, hardSwap: true);
+				SceneManager.EnterScene(_mode == ActionSceneModes.SingleRoomFromEditor ? GameScenes.Editor : GameScenes.SplashScreen, hardSwap: true);
 			}
 			base.HandleInput();
 		}

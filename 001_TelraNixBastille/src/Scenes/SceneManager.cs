@@ -17,7 +17,7 @@ namespace TelraNix.Bastille.Scenes
 		private static GameScenes? _nextScene;
 		private static Fader _fader;
 
-		public static GameScenes CurrentScene { get; private set; }
+		private static GameScenes _currentScene;
 		public static WorldEditorBase WorldEditorInstance { get; private set; }
 		public static ActionScene ActionSceneInstance { get; internal set; }
 
@@ -41,7 +41,7 @@ namespace TelraNix.Bastille.Scenes
 			_fader.Visible = false;
 			_fader.FadeInComplete += (sender, eventArgs) => _fader.Visible = false;
 
-			CurrentScene = GameScenes.SplashScreen;
+			_currentScene = GameScenes.SplashScreen;
 			EnterScene(GameScenes.SplashScreen, hardSwap: true);
 			SwapToNextScene();
 		}
@@ -70,11 +70,11 @@ namespace TelraNix.Bastille.Scenes
 				Scenes[scene] = new FinalShotScene();
 			}
 			Control old;
-			if (Scenes.TryGetValue(CurrentScene, out old))
+			if (Scenes.TryGetValue(_currentScene, out old))
 			{
 				old.Visible = false;
 			}
-			CurrentScene = scene;
+			_currentScene = scene;
 			Scenes[scene].Focus();
 			if (_fader.Visible)
 			{
@@ -88,7 +88,7 @@ namespace TelraNix.Bastille.Scenes
 			{
 				SwapToNextScene();
 			}
-			Scenes[CurrentScene].Update(gameTime);
+			Scenes[_currentScene].Update(gameTime);
 			if (_fader.Visible)
 			{
 				_fader.Update(gameTime);
@@ -97,7 +97,7 @@ namespace TelraNix.Bastille.Scenes
 
 		public static void Draw(RenderGroup rg)
 		{
-			Scenes[CurrentScene].Draw(rg);
+			Scenes[_currentScene].Draw(rg);
 			if (_fader.Visible)
 			{
 				_fader.Draw(rg);

@@ -22,6 +22,7 @@ namespace TelraNix.Bastille.UI
         static int _lastInputFrame = -1;
 
         readonly List<Control> _children = new List<Control>();
+        Control _parent;
         PointPx _topLeftPosition;
 
         public event EventHandler Closed;
@@ -32,8 +33,6 @@ namespace TelraNix.Bastille.UI
             Visible = true;
             Enabled = true;
         }
-
-        public Control Parent { get; private set; }
 
         public bool Visible { get; set; }
 
@@ -74,7 +73,7 @@ namespace TelraNix.Bastille.UI
 
         public void AddChildControl(Control control)
         {
-            control.Parent = this;
+            control._parent = this;
             _children.Add(control);
         }
 
@@ -99,14 +98,14 @@ namespace TelraNix.Bastille.UI
             Visible = false;
             Enabled = false;
             if (IsSelfOrAncestorOf(_focusedControl))
-                _focusedControl = Parent;
+                _focusedControl = _parent;
             if (Closed != null)
                 Closed(this, EventArgs.Empty);
         }
 
         bool IsSelfOrAncestorOf(Control control)
         {
-            for (var c = control; c != null; c = c.Parent)
+            for (var c = control; c != null; c = c._parent)
             {
                 if (c == this)
                     return true;

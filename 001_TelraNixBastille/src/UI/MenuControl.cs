@@ -51,7 +51,10 @@ namespace TelraNix.Bastille.UI
         {
             _menu = menu;
             if (resetCursor || _cursorPosition >= menu.Length)
+            {
                 _cursorPosition = 0;
+                _firstVisible = 0;
+            }
             OnCursorMoved();
         }
 
