@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Squared.Illuminant;
-using Squared.Render;
 using TelraNix.Bastille.Action;
 using TelraNix.Bastille.LevelData;
 

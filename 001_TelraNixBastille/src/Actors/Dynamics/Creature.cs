@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using TelraNix.Bastille.Graphics;
 using Microsoft.Xna.Framework;
 using TelraNix.Bastille.Input;
-using Squared.Render;
 
 namespace TelraNix.Bastille.Actors.Dynamics
 {

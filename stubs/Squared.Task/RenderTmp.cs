@@ -1,1 +1,0 @@
-namespace Squared.Render { internal class RenderPlaceholder { } }
