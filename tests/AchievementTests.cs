@@ -22,7 +22,7 @@ namespace Tests
             Assert.Contains("SECRET_FIND_1", reported);
             Assert.Contains("GS_SPEEDRUN_30", reported);
             // The secrets-beaten and secrets-revealed achievements have no header and are never
-            // reported, and 1 sheep is not 16.
+            // reported, and no sheep is not 16.
             Assert.DoesNotContain("GS_SHEEP_16", reported);
         }
 

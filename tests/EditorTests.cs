@@ -18,10 +18,10 @@ namespace Tests
     /// Drives the editor's parts a frame at a time with the keys held in each frame; the settings
     /// and the files live in a temporary folder.
     /// </summary>
-    [Collection("User settings")]
     public class EditorTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "tnb-editor-" + Guid.NewGuid().ToString("N"));
+        private readonly string _savedDataDirectory = Settings.DataDirectory;
 
         public EditorTests()
         {
@@ -36,6 +36,7 @@ namespace Tests
 
         public void Dispose()
         {
+            Settings.DataDirectory = _savedDataDirectory;
             if (Directory.Exists(_folder))
                 Directory.Delete(_folder, true);
         }

@@ -15,7 +15,6 @@ namespace Tests
     /// Drives the level sharing service over loopback; the test thread steps the game's task
     /// scheduler, as the game's update loop does, while it waits for each answer.
     /// </summary>
-    [Collection("Data directory")]
     public class LevelSharingTests : IDisposable
     {
         static readonly HttpClient Client = new HttpClient();

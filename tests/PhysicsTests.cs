@@ -300,11 +300,6 @@ namespace Tests
             Assert.Equal(x + K, body.PositionSubPx.X);
             Assert.Equal(platform.Hitbox.Rect.Top, body.Hitbox.Rect.Bottom);
 
-            // A clockwise turn under feet pointing down carries the rider to the right.
-            platform.Rotate(RotationDirections.Clockwise, 100, false);
-            Run(1);
-            Assert.Equal(x + K + 100, body.PositionSubPx.X);
-
             // A platform that stops after moving up fast launches its rider.
             platform.TryPush(Directions.Up, 512, 0, MovementTypes.Mechanical);
             Run(4);

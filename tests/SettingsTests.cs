@@ -9,10 +9,6 @@ using TelraNix.Bastille.SettingsMenu;
 using TelraNix.Bastille.UI;
 using Xunit;
 
-// The game keeps its settings folder, the player's controller, the focused control and the
-// audio device in static state, so the test classes that touch them must not run at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
     /// <summary>
@@ -88,10 +84,11 @@ namespace Tests
         }
 
         [Fact]
-        public void RestoreToDefaultAsksFirstAndRestoresTheKeyMapInForce()
+        public void RestoreToDefaultAsksFirstThenRestoresAndSavesTheKeyMapInForce()
         {
             User.Settings.MusicVolume = 2;
             User.PlayerOneController.MapKey(PlayerActions.Jump, Keys.K);
+            User.Settings.Save();
             var settings = OpenSettings();
 
             for (int i = 0; i < 4; i++)
@@ -102,15 +99,13 @@ namespace Tests
             Assert.Equal(2, User.Settings.MusicVolume);
             Assert.Equal(Keys.K, User.PlayerOneController.GetKeyMappedToAction(PlayerActions.Jump));
 
-            var question = new ConfirmationMenu(MenuStrings.ReallyRestoreSettings);
-            question.Focus();
-            Press(question, Keys.Up);
-            Press(question, Keys.Enter);
-            Assert.True(question.IsOkSelected);
-
-            User.Settings.RestoreToDefault();
+            Press(settings, Keys.Enter);
+            Press(settings, Keys.Up);
+            Press(settings, Keys.Enter);
             Assert.Equal(7, User.Settings.MusicVolume);
             Assert.Equal(Keys.Space, User.PlayerOneController.GetKeyMappedToAction(PlayerActions.Jump));
+            Assert.Equal(7, Settings.Load().MusicVolume);
+            Assert.Equal(Keys.Space, Settings.Load().KeyMap[PlayerActions.Jump]);
         }
 
         [Fact]

@@ -9,15 +9,6 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>
-    /// Tests that point Settings.DataDirectory at a folder of their own run one at a time.
-    /// </summary>
-    [CollectionDefinition("Data directory")]
-    public class DataDirectoryCollection
-    {
-    }
-
-    [Collection("Data directory")]
     public class WorldTests : IDisposable
     {
         readonly string _savedDataDirectory = Settings.DataDirectory;

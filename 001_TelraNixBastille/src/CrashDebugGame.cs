@@ -27,7 +27,7 @@ namespace TelraNix.Bastille
 		{
 			_exception = exception;
 			// The game that failed left its GL context queued for deletion on a display that
-			// has since been closed; MonoGame would delete it in this game's first frame and
+			// has since been closed; the framework would delete it in this game's first frame and
 			// crash, so the stale handle is dropped.
 			((IList)typeof(GraphicsDevice).GetField("_disposeContexts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			_graphics = new GraphicsDeviceManager(this);

@@ -113,7 +113,7 @@ namespace TelraNix.Bastille {
 
         static IEnumerator<object> RequestTask (HttpListenerContext context) {
             using (var response = context.Response) {
-                // .NET's managed listener closes the connection again when the response is
+                // The managed listener closes the connection again when the response is
                 // disposed, which would cut off the next request on a kept-alive connection.
                 response.KeepAlive = false;
                 IEnumerator<object> handler = null;

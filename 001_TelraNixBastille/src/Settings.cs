@@ -31,7 +31,7 @@ namespace TelraNix.Bastille
         /// <summary>
         /// The game's folder under the user's application data; tests point it elsewhere.
         /// </summary>
-        public static string DataDirectory { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TelraNixBastille");
+        public static string DataDirectory { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "TelraNixBastille");
 
         [JsonProperty("MusicVolume")]
         int _musicVolume = DefaultMusicVolume;

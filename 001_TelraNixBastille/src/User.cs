@@ -11,7 +11,7 @@ namespace TelraNix.Bastille
     {
         public static Settings Settings { get; private set; }
         public static EntityController PlayerOneController { get; private set; }
-        public static Input.MouseCursor MouseCursor { get; private set; }
+        static Input.MouseCursor MouseCursor;
 
         /// <summary>
         /// Reads the settings and gives the controller their key map.

@@ -11,8 +11,5 @@ namespace TelraNix.Bastille
             X = x;
             Y = y;
         }
-        public override string ToString() {
-            return X + "," + Y;
-        }
     }
 }

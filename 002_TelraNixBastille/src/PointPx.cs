@@ -14,8 +14,5 @@ namespace TelraNix.Bastille
         public static PointPx operator +(PointPx a, PointPx b) {
             return new PointPx(a.X + b.X, a.Y + b.Y);
         }
-        public override string ToString() {
-            return X + "," + Y;
-        }
     }
 }

@@ -25,8 +25,5 @@ namespace TelraNix.Bastille
                 default: return this;
             }
         }
-        public override string ToString() {
-            return X + "," + Y + " " + Layer;
-        }
     }
 }

@@ -13,10 +13,5 @@ namespace TelraNix.Bastille.Physics
             X = x;
             Y = y;
         }
-
-        public override string ToString()
-        {
-            return X + "," + Y;
-        }
     }
 }

@@ -40,7 +40,7 @@ namespace TelraNix.Bastille.Physics
         public KinematicMovingTypes MovingType { get; private set; }
         public Clipper Clipper { get; private set; }
         public ForceCompass ForceCompass { get; private set; }
-        public ClipPriorities ClipProirity { get; set; }
+        public ClipPriorities ClipProirity { get; private set; }
         public bool CannotSupport { get; set; }
 
         /// <summary>
@@ -128,15 +128,6 @@ namespace TelraNix.Bastille.Physics
         {
             if (Bumped != null)
                 Bumped(movingBody, bumpDirection, movementType, speed);
-        }
-
-        /// <summary>
-        /// The surface turns; bodies standing on it are carried along its turn at the speed.
-        /// </summary>
-        public void Rotate(RotationDirections rotation, int speed, bool ignoreKinematics)
-        {
-            if (Rotated != null)
-                Rotated(rotation, speed, ignoreKinematics);
         }
 
         /// <summary>

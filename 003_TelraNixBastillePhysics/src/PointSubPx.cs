@@ -24,10 +24,5 @@ namespace TelraNix.Bastille.Physics
         {
             return new PointSubPx(a.X - b.X, a.Y - b.Y);
         }
-
-        public override string ToString()
-        {
-            return X + "," + Y;
-        }
     }
 }

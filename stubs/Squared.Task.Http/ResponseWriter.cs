@@ -21,7 +21,7 @@ namespace Squared.Task.Http
 
         public IFuture Write(string text)
         {
-            var bytes = _encoding.GetBytes(text ?? "");
+            var bytes = _encoding.GetBytes(text);
             return Future.FromTask(_response.OutputStream.WriteAsync(bytes, 0, bytes.Length));
         }
 

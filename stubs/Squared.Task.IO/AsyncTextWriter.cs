@@ -25,7 +25,7 @@ namespace Squared.Task.IO
 
         public IFuture Write(string text)
         {
-            var bytes = _encoding.GetBytes(text ?? "");
+            var bytes = _encoding.GetBytes(text);
             return Future.FromTask(WriteInPieces(bytes));
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Squared.Task library: helpers that make futures from work run on another thread.
+// Stand-in for the Squared.Task library: makes futures from work run on another thread.
 
 using System;
 using SysTask = System.Threading.Tasks.Task;

@@ -13,11 +13,6 @@ namespace Squared.Task
         Exception _error;
         List<Action<IFuture>> _handlers = new List<Action<IFuture>>();
 
-        public bool Completed
-        {
-            get { lock (_lock) return _completed; }
-        }
-
         public bool Failed
         {
             get { lock (_lock) return _completed && _error != null; }
@@ -54,7 +49,7 @@ namespace Squared.Task
 
         internal void Fail(Exception error)
         {
-            Complete(default(T), error ?? new Exception("Unknown error"));
+            Complete(default(T), error);
         }
 
         void Complete(T result, Exception error)

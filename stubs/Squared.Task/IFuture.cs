@@ -9,7 +9,6 @@ namespace Squared.Task
     /// </summary>
     public interface IFuture
     {
-        bool Completed { get; }
         bool Failed { get; }
         Exception Error { get; }
         /// <summary>

@@ -6,7 +6,6 @@ namespace TelraNix.Bastille.Achievements
     internal abstract class GameStateAchievement
     {
         public readonly AchievementHeader Header;
-        public readonly string StatName;
 
         protected GameStateAchievement()
         {
@@ -15,7 +14,6 @@ namespace TelraNix.Bastille.Achievements
         protected GameStateAchievement(AchievementHeader header, string statName)
         {
             Header = header;
-            StatName = statName;
         }
 
         public abstract bool CheckIfAccomplished(GameState gameState);

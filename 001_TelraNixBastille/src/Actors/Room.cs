@@ -30,7 +30,7 @@ namespace TelraNix.Bastille.Actors
         public List<Actor> Actors { get; private set; }
         public CollisionService CollisionService { get; private set; }
         public bool IsEditorMode { get; private set; }
-        public PositionTracker PositionTracker { get; set; }
+        public PositionTracker PositionTracker { get; private set; }
 
         public void AddActor(Actor actor)
         {

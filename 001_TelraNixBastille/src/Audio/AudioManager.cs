@@ -39,7 +39,7 @@ namespace TelraNix.Bastille.Audio
             foreach (SoundEffects id in Enum.GetValues(typeof(SoundEffects)))
             {
                 if (id != SoundEffects.None)
-                    _soundEffects[id] = new Sfx(id, LoadWav(content, "Sounds", id.ToString()));
+                    _soundEffects[id] = new Sfx(LoadWav(content, "Sounds", id.ToString()));
             }
 
             foreach (Songs song in Enum.GetValues(typeof(Songs)))

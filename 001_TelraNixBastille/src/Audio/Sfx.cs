@@ -7,21 +7,16 @@ namespace TelraNix.Bastille.Audio
     /// </summary>
     public class Sfx
     {
-        public Sfx(SoundEffects id, SoundEffect effect)
+        public Sfx(SoundEffect effect)
         {
-            Id = id;
             Effect = effect;
         }
 
-        public SoundEffects Id { get; private set; }
         public SoundEffect Effect { get; private set; }
 
-        /// <summary>
-        /// Plays the sound once; pan runs from -1 (left) to 1 (right).
-        /// </summary>
-        public void Play(float pan = 0f)
+        public void Play()
         {
-            Effect.Play(AudioManager.SfxVolumeScale, 0f, pan);
+            Effect.Play(AudioManager.SfxVolumeScale, 0f, 0f);
         }
     }
 }

@@ -68,6 +68,9 @@ namespace TelraNix.Bastille.Editor
             _textBox.Text = Path.GetFileNameWithoutExtension(filename);
             _folderNav.ExtensionFilter = (new FileInfo(filename)).Extension;
             _folderNav.GoToFolder(path);
+            // Opening takes the file the cursor starts on; a save keeps the name set above.
+            if (FileOpenMode)
+                _folderNav_FilenameHovered(this, EventArgs.Empty);
         }
 
         void _folderNav_FilenameHovered(object sender, EventArgs e)

@@ -48,17 +48,17 @@ namespace TelraNix.Bastille.Editor
                     .OrderBy(f => f, StringComparer.OrdinalIgnoreCase));
             }
             _firstVisible = 0;
-            MoveCursorTo(0);
+            MoveCursorTo(0, false);
         }
 
-        void MoveCursorTo(int index)
+        void MoveCursorTo(int index, bool hovered = true)
         {
             _cursor = index;
             SelectedFilename = null;
             if (_cursor >= 0 && _cursor < _entries.Count && File.Exists(_entries[_cursor]))
             {
                 SelectedFilename = _entries[_cursor];
-                if (FilenameHovered != null)
+                if (hovered && FilenameHovered != null)
                     FilenameHovered(this, EventArgs.Empty);
             }
         }

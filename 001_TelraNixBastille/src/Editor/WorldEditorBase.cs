@@ -80,6 +80,8 @@ namespace TelraNix.Bastille.Editor
             _world = world;
             _titleText.Text = world.Title;
             _fileText.Text = world.Filename ?? "(not saved)";
+            // A world handed in anew starts at the top level, not in a room editor left open.
+            _roomEditor.Close();
             _roomEditor.SetRoom(world.Rooms[0]);
         }
 

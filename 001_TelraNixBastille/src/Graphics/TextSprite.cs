@@ -18,14 +18,12 @@ namespace TelraNix.Bastille.Graphics
         {
             Font = font;
             DrawColor = Color.White;
-            Layer = SpriteLayers.UIText;
         }
 
         public Font Font { get; private set; }
         public string Text { get; set; }
         public Color DrawColor { get; set; }
         public PointPx DrawPosition { get; set; }
-        public SpriteLayers Layer { get; set; }
         public bool Shadowed { get; set; }
 
         /// <summary>
@@ -66,9 +64,9 @@ namespace TelraNix.Bastille.Graphics
         private void DrawLine(RenderGroup rg, string text, PointPx pos)
         {
             if (Shadowed)
-                rg.DrawStringShadowed(text, pos, DrawColor, pos + ShadowOffset, Color.Black, Font, 1, right: 0, layer: Layer);
+                rg.DrawStringShadowed(text, pos, DrawColor, pos + ShadowOffset, Color.Black, Font, 1, right: 0, layer: SpriteLayers.UIText);
             else
-                rg.DrawString(text, pos, DrawColor, Font, 1, TextLayouts.LeftJustified, Layer);
+                rg.DrawString(text, pos, DrawColor, Font, 1, TextLayouts.LeftJustified, SpriteLayers.UIText);
         }
     }
 }

@@ -63,7 +63,7 @@ namespace TelraNix.Bastille.Input
             { PlayerActions.ClickToSelect, MouseButtons.LeftButton },
         };
 
-        public static readonly Dictionary<PlayerActions, Buttons> DefaultButtonMap = new Dictionary<PlayerActions, Buttons>()
+        static readonly Dictionary<PlayerActions, Buttons> DefaultButtonMap = new Dictionary<PlayerActions, Buttons>()
         {
             { PlayerActions.Nothing, (Buttons)0 },
             { PlayerActions.CursorUp, Buttons.DPadUp },

@@ -1,12 +1,10 @@
 namespace TelraNix.Bastille.LevelData
 {
     /// <summary>
-    /// The kinds of door a room holds: its exit, a secret door and a backtrack door.
+    /// The kinds of door a room holds.
     /// </summary>
     public enum DoorTypes
     {
-        Exit,
-        Secret,
-        Backtrack
+        Exit
     }
 }

@@ -23,7 +23,7 @@ namespace TelraNix.Bastille.Scenes
 		public SplashScreen(bool skipLogo)
 		{
 			Texture2D logoTexture = AnimFactory.GetTileSheet(TileSets.MtbLogo);
-			_logo = new Sprite(SpriteLayers.UIGraphics, AnimFactory.CreateTopLeftOffset(TileSets.MtbLogo, logoTexture.Bounds), false);
+			_logo = new Sprite(SpriteLayers.UIGraphics, AnimFactory.CreateSingle(TileSets.MtbLogo, logoTexture.Bounds), false);
 			if (!skipLogo)
 			{
 				_logoTimer.Start();

@@ -27,7 +27,7 @@ namespace TelraNix.Bastille.UI
         public static string RestoreToDefault = "Restore to Default";
         public static string Settings = "Settings";
         public static string SoundEffectsVolume = "Sound Effects Volume";
-        public static string XboxControllerConnected = "Xbox controller connected";
-        public static string XboxControllerNotConnected = "Xbox controller not connected";
+        public static string XboxControllerConnected = "Gamepad connected";
+        public static string XboxControllerNotConnected = "Gamepad not connected";
     }
 }

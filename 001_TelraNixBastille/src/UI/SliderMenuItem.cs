@@ -23,8 +23,8 @@ namespace TelraNix.Bastille.UI
     {
         const int NotchWidthPx = 16;
 
-        public readonly int Minimum;
-        public readonly int Maximum;
+        readonly int Minimum;
+        readonly int Maximum;
         int _value;
 
         public event SliderMenuItemValueChangedHandler ValueChanged;

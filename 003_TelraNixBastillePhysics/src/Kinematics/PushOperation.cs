@@ -52,10 +52,5 @@ namespace TelraNix.Bastille.Physics.Kinematics
                 throw new InvalidOperationException("Push cascade watchdog tripped at " + nextBody);
             return new PushOperation(this, nextBody);
         }
-
-        public override string ToString()
-        {
-            return Body + " " + Direction + ", speed " + Speed + ", " + Force;
-        }
     }
 }

@@ -33,7 +33,6 @@ namespace TelraNix.Bastille.Actors.Gadgets
         /// </summary>
         public ChainDriver(MechanismDef def)
         {
-            SourceDef = def;
             MoveSpeed = def.ChainDriver.MoveSpeed;
             Direction = def.ChainDriver.Direction;
             BackwardsWhenUnpowered = def.ChainDriver.ReverseWhenUnpowered;

@@ -5,12 +5,6 @@ namespace TelraNix.Bastille.Actors.Gadgets
     /// </summary>
     public struct ChainSection
     {
-        public ChainSection(Chain chain, Directions direction)
-        {
-            Chain = chain;
-            Direction = direction;
-        }
-
         public Chain Chain { get; private set; }
         public Directions Direction { get; private set; }
     }

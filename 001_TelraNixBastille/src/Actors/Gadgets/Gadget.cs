@@ -33,7 +33,7 @@ namespace TelraNix.Bastille.Actors.Gadgets
         public override void Draw(RenderGroup renderGroup)
         {
             base.Draw(renderGroup);
-            if (MyRoom != null && MyRoom.IsEditorMode)
+            if (MyRoom.IsEditorMode)
                 EditorOverlaySprite.Draw(renderGroup, ScreenPositionPx);
         }
     }
