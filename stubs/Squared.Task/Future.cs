@@ -27,20 +27,18 @@ namespace Squared.Task
 
         internal static Future<object> FromTask(SysTask task)
         {
-            var future = new Future<object>();
-            task.ContinueWith(t =>
-            {
-                if (t.IsFaulted)
-                    future.Fail(t.Exception.InnerException);
-                else if (t.IsCanceled)
-                    future.Fail(new OperationCanceledException());
-                else
-                    future.SetResult(null);
-            });
-            return future;
+            return Complete<object>(task, () => null);
         }
 
         internal static Future<T> FromTask<T>(System.Threading.Tasks.Task<T> task)
+        {
+            return Complete(task, () => task.Result);
+        }
+
+        /// <summary>
+        /// A future that fails with what the task throws, or completes with result once it is done.
+        /// </summary>
+        static Future<T> Complete<T>(SysTask task, Func<T> result)
         {
             var future = new Future<T>();
             task.ContinueWith(t =>
@@ -50,7 +48,7 @@ namespace Squared.Task
                 else if (t.IsCanceled)
                     future.Fail(new OperationCanceledException());
                 else
-                    future.SetResult(t.Result);
+                    future.SetResult(result());
             });
             return future;
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.Input;
 
@@ -40,13 +41,21 @@ namespace TelraNix.Bastille.Input
 
         Directions GetHeldDirection()
         {
-            if (_controller.IsActionSet(_up))
+            return FirstDirection(_controller.IsActionSet);
+        }
+
+        /// <summary>
+        /// The first of up, down, left and right whose action passes the test, else Directions.None.
+        /// </summary>
+        Directions FirstDirection(Func<PlayerActions, bool> test)
+        {
+            if (test(_up))
                 return Directions.Up;
-            if (_controller.IsActionSet(_down))
+            if (test(_down))
                 return Directions.Down;
-            if (_controller.IsActionSet(_left))
+            if (test(_left))
                 return Directions.Left;
-            if (_controller.IsActionSet(_right))
+            if (test(_right))
                 return Directions.Right;
             return Directions.None;
         }
@@ -56,15 +65,7 @@ namespace TelraNix.Bastille.Input
         /// </summary>
         public Directions GetNewDirectionPressed()
         {
-            if (_controller.IsActionNew(_up))
-                return Directions.Up;
-            if (_controller.IsActionNew(_down))
-                return Directions.Down;
-            if (_controller.IsActionNew(_left))
-                return Directions.Left;
-            if (_controller.IsActionNew(_right))
-                return Directions.Right;
-            return Directions.None;
+            return FirstDirection(_controller.IsActionNew);
         }
 
         /// <summary>
