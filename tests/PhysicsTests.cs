@@ -118,6 +118,14 @@ namespace Tests
         }
 
         [Fact]
+        public void NegativeMinSpeedBoundsTheOppositeDirection()
+        {
+            var body = Dynamic(2, 2);
+            body.SetMinSpeed(Directions.Left, -300);
+            Assert.Equal(300, body.VelocityX);
+        }
+
+        [Fact]
         public void PushCascadesIntoMovableBodyAndIsBlockedByStationaryOne()
         {
             var pusher = Wall(4, 4, 2, 2, KinematicMovingTypes.MovingPinned);

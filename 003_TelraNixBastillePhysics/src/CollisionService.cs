@@ -762,7 +762,8 @@ namespace TelraNix.Bastille.Physics
             // any callback runs.
             foreach (Body add in _bodiesToAdd)
             {
-                add.OnAfterAddedToPhysics();
+                if (add.CollisionProvider == this)
+                    add.OnAfterAddedToPhysics();
             }
             _bodiesToAdd.Clear();
 

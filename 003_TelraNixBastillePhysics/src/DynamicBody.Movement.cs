@@ -205,7 +205,10 @@ namespace TelraNix.Bastille.Physics
         public void SetMinSpeed(Directions direction, int newSpeed)
         {
             if (newSpeed < 0)
+            {
                 direction = direction.Opposite();
+                newSpeed = -newSpeed;
+            }
 
             // The 7936 cap is applied first, and MaxVelocity is then applied on the axis, so the
             // result never exceeds MaxVelocity. A body already faster in that direction keeps its
