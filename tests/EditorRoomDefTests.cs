@@ -100,7 +100,7 @@ namespace Tests
         }
 
         [Fact]
-        public void XmlRoundTripKeepsSizeThingsAltTilesetAndStart()
+        public void XmlRoundTripAndCloneKeepSizeThingsAltTilesetAndStart()
         {
             var room = RoomDef.BuildEnclosedRoom();
             room.LayerChanged += (r, loc) => { };
@@ -125,6 +125,10 @@ namespace Tests
             Assert.Equal(ThingTypes.Emptiness, At(copy, 5, 5));
             Assert.Equal(TileSets.Cave, copy.AltTileset);
             Assert.True(copy.GetAltTileset(new RoomLocation(3, 4, RoomLayers.Main)));
+
+            var clone = room.Clone();
+            Assert.Equal(TileSets.Cave, clone.AltTileset);
+            Assert.True(clone.GetAltTileset(new RoomLocation(3, 4, RoomLayers.Main)));
         }
     }
 }

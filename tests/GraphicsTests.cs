@@ -1,5 +1,7 @@
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using TelraNix.Bastille;
+using TelraNix.Bastille.Graphics;
 using Xunit;
 
 namespace Tests
@@ -27,6 +29,20 @@ namespace Tests
             for (int i = 0; i < 100; i++)
                 sprite.Update();
             Assert.False(sprite.IsAnimationComplete);
+        }
+
+        [Fact]
+        public void RestoringARenderTargetRestoresTheViewportInForceBefore()
+        {
+            var device = BastilleGame.Instance.GraphicsDevice;
+            var saved = device.Viewport;
+            device.Viewport = new Viewport(10, 20, 100, 50);
+            using (var target = new RenderTarget2D(device, 64, 32))
+                ApplyRenderTarget.Temporarily(device, null, target, null).Restore();
+            var restored = device.Viewport.Bounds;
+            device.Viewport = saved;
+
+            Assert.Equal(new Rectangle(10, 20, 100, 50), restored);
         }
 
         [Fact]

@@ -55,6 +55,14 @@ namespace Tests
             return string.Format("api/{0}?filename={1}", verb, Uri.EscapeDataString(filename));
         }
 
+        /// <summary>
+        /// A request that changes the levels, with the token the service hands its own page.
+        /// </summary>
+        static string PageLevel(string verb, string filename)
+        {
+            return Level(verb, filename) + "&token=" + LevelSharingService.RequestToken;
+        }
+
         [Fact]
         public void ListLevelsGivesLocalAndSteamworksLevelsWithTheirLinks()
         {
@@ -67,7 +75,7 @@ namespace Tests
             Assert.Equal(new[] { "Castle", "Abbey" }, levels.Select(level => (string)level["title"]));
             Assert.Equal(new[] { "local", "steamworks" }, levels.Select(level => (string)level["source"]));
             Assert.Equal(subscribed, (string)levels[1]["filename"]);
-            Assert.Equal("/" + Level("play_level", _castle), (string)levels[0]["play_url"]);
+            Assert.Equal("/" + PageLevel("play_level", _castle), (string)levels[0]["play_url"]);
             Assert.Equal("/" + Level("get_level_thumbnail", _castle), (string)levels[0]["thumbnail_url"]);
         }
 
@@ -95,25 +103,31 @@ namespace Tests
         {
             var copy = Path.Combine(WorldDef.CustomWorldsDirectory, "Copy of Castle.maaap2");
 
-            Assert.Equal(HttpStatusCode.OK, Get(Level("copy_level", _castle)).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Get(PageLevel("copy_level", _castle)).StatusCode);
             Assert.True(File.Exists(copy));
             Assert.Equal(File.ReadAllBytes(_castle), File.ReadAllBytes(copy));
 
-            Assert.Equal(HttpStatusCode.OK, Get(Level("delete_level", copy)).StatusCode);
+            // Without the page's token, as from another site's page, nothing is deleted.
+            Assert.Equal(HttpStatusCode.Forbidden, Get(Level("delete_level", copy)).StatusCode);
+            Assert.True(File.Exists(copy));
+
+            Assert.Equal(HttpStatusCode.OK, Get(PageLevel("delete_level", copy)).StatusCode);
             Assert.False(File.Exists(copy));
             Assert.True(File.Exists(_castle));
         }
 
         [Fact]
-        public void FilesOutsideTheCustomWorldsFolderAreNotFound()
+        public void FilesOutsideTheCustomWorldsAndPageFoldersAreNotFound()
         {
             var outside = Path.Combine(_dataDirectory, "Outside.maaap2");
             File.Copy(_castle, outside);
 
             Assert.Equal(HttpStatusCode.NotFound, Get(Level("get_level_thumbnail", outside)).StatusCode);
-            Assert.Equal(HttpStatusCode.NotFound, Get(Level("delete_level", outside)).StatusCode);
-            Assert.Equal(HttpStatusCode.NotFound, Get(Level("delete_level", Path.Combine(WorldDef.CustomWorldsDirectory, "..", "Outside.maaap2"))).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, Get(PageLevel("delete_level", outside)).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, Get(PageLevel("delete_level", Path.Combine(WorldDef.CustomWorldsDirectory, "..", "Outside.maaap2"))).StatusCode);
             Assert.True(File.Exists(outside));
+            // A doubled slash leaves the static file's path rooted, outside the page's folder.
+            Assert.Equal(HttpStatusCode.NotFound, Get(outside).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, Get("api/no_such_thing").StatusCode);
         }
 

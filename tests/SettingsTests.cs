@@ -51,9 +51,9 @@ namespace Tests
             Frame(root);
         }
 
-        private static SettingsMenuControl OpenSettings()
+        private static SettingsMenuControl OpenSettings(bool showLanguage = false)
         {
-            var settings = new SettingsMenuControl();
+            var settings = new SettingsMenuControl(showLanguage);
             settings.Focus();
             Frame(settings);
             return settings;
@@ -131,6 +131,19 @@ namespace Tests
 
             Press(settings, Keys.Escape);
             Assert.Equal(Keys.K, Settings.Load().KeyMap[PlayerActions.Jump]);
+        }
+
+        [Fact]
+        public void LanguageItemShownWhenAskedForSavesTheChosenLanguage()
+        {
+            User.Settings.Language = "xx";
+            User.Settings.Save();
+            var settings = OpenSettings(showLanguage: true);
+            for (int i = 0; i < 4; i++)
+                Press(settings, Keys.Down);
+            Press(settings, Keys.Enter);
+            Press(settings, Keys.Enter);
+            Assert.Equal("en", Settings.Load().Language);
         }
 
         [Fact]

@@ -75,6 +75,10 @@ namespace TelraNix.Bastille
             string cloudThumbnail = string.Format("{0}_thumbnail.jpg", summaryInfo.Title);
             byte[] levelData = File.ReadAllBytes(filename);
             byte[] thumbnailData = GetThumbnailBytes(filename);
+            if (thumbnailData == null)
+            {
+                throw new InvalidOperationException("The room has no thumbnail");
+            }
             // The level is written and shared before the thumbnail is written, so a failed
             // thumbnail write leaves the level already shared.
             if (!Steamworks.Steam.FileSystem.WriteFile(cloudFilename, levelData, levelData.Length))

@@ -19,6 +19,10 @@ namespace TelraNix.Bastille {
         const int PortBase = 9777;
         const int PortsToTry = 10;
 
+        // Handed to the service's own page with its links. Requests that change the levels or the
+        // game must carry it, so that a page from another site can't make them.
+        internal static readonly string RequestToken = Guid.NewGuid().ToString("N");
+
         static bool IsInitialized = false;
         static HttpListener HttpListener;
 
@@ -194,12 +198,18 @@ namespace TelraNix.Bastille {
         static IEnumerator<object> ServeIncludedStaticFile (HttpListenerContext context, string path) {
             if (path.StartsWith("/"))
                 path = path.Substring(1);
-            string localPath;
+            string assetsPath;
 
             if (Debugger.IsAttached && Directory.Exists(Path.Combine("..", "..", "..", "LevelSharing")))
-                localPath = Path.Combine("..", "..", "..", "LevelSharing", "web_assets", path);
+                assetsPath = Path.Combine("..", "..", "..", "LevelSharing", "web_assets");
             else
-                localPath = Path.Combine(".", "LevelSharing", "web_assets", path);
+                assetsPath = Path.Combine(".", "LevelSharing", "web_assets");
+            string localPath = Path.Combine(assetsPath, path);
+
+            // Only files inside the assets folder are served; a path still rooted, as after a
+            // doubled slash, would otherwise replace the folder.
+            if (!Path.GetFullPath(localPath).StartsWith(Path.GetFullPath(assetsPath) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                return null;
 
             if (File.Exists(localPath)) {
                 bool expandExpressions;
@@ -291,7 +301,7 @@ namespace TelraNix.Bastille {
             };
 
             foreach (var verb in SimpleLevelVerbs) {
-                result[verb + "_url"] = String.Format("/api/{0}_level?filename={1}", verb, filenameEscaped);
+                result[verb + "_url"] = String.Format("/api/{0}_level?filename={1}&token={2}", verb, filenameEscaped, RequestToken);
             }
 
             return result;
@@ -363,6 +373,9 @@ namespace TelraNix.Bastille {
         static IEnumerator<object> ServeLevelActionCore (HttpListenerContext context, Action<string> action, bool closeAfter = true) {
             var levelFilename = context.Request.QueryString["filename"];
 
+            if (!HasRequestToken(context))
+                yield break;
+
             if (IsInCustomWorldsDirectory(levelFilename) && File.Exists(levelFilename)) {
                 context.Response.StatusCode = (int)HttpStatusCode.OK;
             } else {
@@ -399,7 +412,18 @@ namespace TelraNix.Bastille {
             return ServeLevelActionCore(context, CustomRoomActions.PublishToWorkshop, false);
         }
 
+        static bool HasRequestToken (HttpListenerContext context) {
+            if (context.Request.QueryString["token"] == RequestToken)
+                return true;
+
+            context.Response.StatusCode = (int)HttpStatusCode.Forbidden;
+            return false;
+        }
+
         static IEnumerator<object> ServeCreateLevel (HttpListenerContext context) {
+            if (!HasRequestToken(context))
+                yield break;
+
             context.Response.StatusCode = (int)HttpStatusCode.OK;
             context.Response.Close();
             CustomRoomActions.CreateNewRoom();

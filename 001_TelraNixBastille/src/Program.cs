@@ -59,7 +59,7 @@ namespace TelraNix.Bastille
         private static string GetPathOfAssembly(System.Reflection.Assembly assembly)
         {
             var uri = new Uri(assembly.CodeBase);
-            string path = Uri.UnescapeDataString(uri.AbsolutePath);
+            string path = uri.LocalPath;
             if (string.IsNullOrWhiteSpace(path))
             {
                 path = assembly.Location;

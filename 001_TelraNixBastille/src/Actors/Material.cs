@@ -67,7 +67,6 @@ namespace TelraNix.Bastille.Actors
     /// </summary>
     class Ice : Material
     {
-        readonly bool Indestructible;
         public Ice(bool indestructible)
         {
             Indestructible = indestructible;

@@ -78,6 +78,7 @@ namespace TelraNix.Bastille.Graphics
             viewport.Y = OldViewport.Y;
             viewport.Width = OldViewport.Width;
             viewport.Height = OldViewport.Height;
+            GraphicsDevice.Viewport = viewport;
 
             // Redraws the saved copy, because XNA may discard a target's contents when it is
             // switched away.

@@ -68,6 +68,8 @@ namespace TelraNix.Bastille.LevelData
 			clone.DefaultTileset = DefaultTileset;
 			clone.ScriptName = ScriptName;
 			clone.Layers = Layers.Clone();
+			clone.AltTileset = AltTileset;
+			clone.EnvironmentFxType = EnvironmentFxType;
 
 			return clone;
 		}

@@ -46,7 +46,7 @@ namespace TelraNix.Bastille.Scenes
 			_textSprites.Add(CampaignNameSprite);
 
 			AuthorNameSprite = Scribe.CreateTextSprite(Fonts.Vinque);
-			CampaignNameSprite.DrawColor = Color.Gold;
+			AuthorNameSprite.DrawColor = Color.Gold;
 			_textSprites.Add(AuthorNameSprite);
 
 			TotalTimeHeaderSprite = Scribe.CreateTextSprite(Fonts.Vinque);

@@ -15,7 +15,7 @@ namespace TelraNix.Bastille.SettingsMenu
         public bool ShowLanguage
         {
             get;
-            set;
+            private set;
         }
 
         GraphicsSettingsMenu _graphicsSettingsMenu;
@@ -32,8 +32,13 @@ namespace TelraNix.Bastille.SettingsMenu
 
         LanguageSelectionMenu _languageMenu;
 
-        public SettingsMenuControl()
+        /// <summary>
+        /// The menu is built here, so whether it lists the language item is decided here too.
+        /// </summary>
+        public SettingsMenuControl(bool showLanguage = false)
         {
+            ShowLanguage = showLanguage;
+
             _languageMenu = new LanguageSelectionMenu();
             _languageMenu.Closed += _languageMenu_Closed;
             _languageMenu.Visible = false;

@@ -214,26 +214,26 @@ public abstract partial class Creature : DynamicActor
             }
             // When points on opposite sides both collide, their pushes would cancel. No push is
             // applied, and the counter advances a second time, so a pinned creature is destroyed
-            // in about four frames instead of eight.
+            // in about four frames instead of eight. The frame's contacts are still cleared.
             if (reactorArray[1] && reactorArray[6])
             {
                 _repulsionCounter++;
-                return;
+                goto EndOfFrame;
             }
             else if (reactorArray[(int)Directions.West] && reactorArray[(int)Directions.East])
             {
                 _repulsionCounter++; 
-                return;
+                goto EndOfFrame;
             }
             else if (u > 1 && d > 1)
             {
                 _repulsionCounter++; 
-                return;
+                goto EndOfFrame;
             }
             else if (l > 1 && r > 1)
             {
                 _repulsionCounter++; 
-                return;
+                goto EndOfFrame;
             }
 
             // While it is being pushed out, the sprite is held at the last safe position.
@@ -260,6 +260,7 @@ public abstract partial class Creature : DynamicActor
             // The safe position is recorded only on frames with no intersecting wall.
             _lastSafePosition = DynamicBody.PositionSubPx;
         }
+    EndOfFrame:
         _wallsIntersectingThisFrame.Clear();
 
         // This frame's corners become the previous set, and the current set is cleared for the

@@ -165,11 +165,10 @@ namespace TelraNix.Bastille.Actors.Dynamics
             {
                 if (Pose != CreaturePoses.Jumping)
                 {
-                    // Only an ice floor refills purchase, to 5 frames. Off support it counts down
-                    // 4, 3, 2, 1, 0, and grip is lost on the fifth unsupported frame. Without ice
-                    // it is lost on the first unsupported frame.
-                    if (DynamicBody.SupportingBody.SurfaceFriction == FrictionLevels.Ice)
-                        _clingPurchase = ClingPurchaseFrames;
+                    // Any floor but ice refills purchase, to 5 frames. Off support it counts down
+                    // 4, 3, 2, 1, 0, and grip is lost on the fifth unsupported frame. Ice gives
+                    // none, so off ice it is lost on the first unsupported frame.
+                    _clingPurchase = DynamicBody.SupportingBody.SurfaceFriction == FrictionLevels.Ice ? 0 : ClingPurchaseFrames;
                 }
             }
             else
