@@ -35,7 +35,7 @@ namespace TelraNix.Bastille
 
         public OrbitHelper(int index, int max) {
             // Spreads starting phases evenly: index 1 of 4 gives _r=64, a quarter turn.
-            _r = (float)index / (float)max * RotMax;
+            _r = (float)index / max * RotMax;
         }
         public void Update() {
             _r += RotSpeed;

@@ -50,10 +50,9 @@ namespace TelraNix.Bastille.Physics
                                 {
                                     if (b is KinematicBody)
                                     {
-                                        bool result = ResolveClipping(body, b as KinematicBody, MovementAxis.X);
                                         // The first clip ends the whole search, leaving the body
                                         // against that wall.
-                                        if (result) return;
+                                        if (ResolveClipping(body, nearbyWall, MovementAxis.X)) return;
                                     }
                                 }
                             }
@@ -74,8 +73,7 @@ namespace TelraNix.Bastille.Physics
                                 {
                                     if (b is KinematicBody)
                                     {
-                                        bool result = ResolveClipping(body, b as KinematicBody, MovementAxis.Y);
-                                        if (result) return;
+                                        if (ResolveClipping(body, nearbyWall, MovementAxis.Y)) return;
                                     }
                                 }
                             }
@@ -141,8 +139,7 @@ namespace TelraNix.Bastille.Physics
             {
                 if (!db.IsExpired)
                 {
-                    bool clipped = CheckBodyForClipping(db, axis);
-                    if (clipped) count++;
+                    if (CheckBodyForClipping(db, axis)) count++;
                 }
             }
 
@@ -158,8 +155,7 @@ namespace TelraNix.Bastille.Physics
 
             Rectangle myRect = dynamicBody.Hitbox.Rect;
             Rectangle wallRect = nearbyWall.Hitbox.Rect;
-            Vector2 movementDelta = dynamicBody.MovementSinceLastFrame;
-            Vector2 relativeMovement = movementDelta - nearbyWall.MovementSinceLastFrame;
+            Vector2 relativeMovement = dynamicBody.MovementSinceLastFrame - nearbyWall.MovementSinceLastFrame;
 
             if (axis == MovementAxis.Y)
             {
@@ -467,7 +463,7 @@ namespace TelraNix.Bastille.Physics
                     Rectangle edge = w.KinematicObstructionRect.GetEdge(d.Opposite());
                     edge = edge.Offset(d.Opposite(),1);
                     sw.WarpTo(new KLocation(edge.X, edge.Y));
-                    sw.TryPush(d, 384, 0, MovementTypes.Bash);
+                    sw.TryPush(d, Constants.ShockwaveVelocity, 0, MovementTypes.Bash);
                 }
             }
             sw.Destroy();
@@ -492,8 +488,8 @@ namespace TelraNix.Bastille.Physics
             _screenSectorList = new List<ScreenSector>();
             // Integer division truncates, so 40960 gives 5 columns. Positions past the last full
             // sector are clamped into the last column or row by GetSectorForPosition.
-            _screenSectorTable = ScreenSector.BuildScreenSectors(MaxSubPx.X / 8192,
-                                                                 MaxSubPx.Y / 8192, _screenSectorList);
+            _screenSectorTable = ScreenSector.BuildScreenSectors(MaxSubPx.X / ScreenSector.CollisionSectorSizeSubPx,
+                                                                 MaxSubPx.Y / ScreenSector.CollisionSectorSizeSubPx, _screenSectorList);
         }
 
         /// <summary>
@@ -536,11 +532,11 @@ namespace TelraNix.Bastille.Physics
         /// </summary>
         private ScreenSector GetSectorForPosition(PointSubPx screenPos)
         {
-            int screenColumn = screenPos.X / 8192;
+            int screenColumn = screenPos.X / ScreenSector.CollisionSectorSizeSubPx;
             if (screenColumn < 0) screenColumn = 0;
             else if (screenColumn >= _screenSectorTable[0].Length) screenColumn = _screenSectorTable[0].Length - 1;
 
-            int screenRow = screenPos.Y / 8192;
+            int screenRow = screenPos.Y / ScreenSector.CollisionSectorSizeSubPx;
             if (screenRow < 0) screenRow = 0;
             if (screenRow >= _screenSectorTable.Length) screenRow = _screenSectorTable.Length - 1;
             return _screenSectorTable[screenRow][screenColumn];
@@ -573,7 +569,7 @@ namespace TelraNix.Bastille.Physics
                         KinematicBody kine = potentialFloor as KinematicBody;
                         if (!kine.CannotSupport)
                         {
-                            if (body.GetSupportedStatus(potentialFloor as KinematicBody) == BodySupportStates.FullySupported)
+                            if (body.GetSupportedStatus(kine) == BodySupportStates.FullySupported)
                             {
                                 floor = ResolveFloorPriority(kine, floor);
                             }

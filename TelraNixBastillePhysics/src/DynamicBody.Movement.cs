@@ -9,7 +9,7 @@ namespace TelraNix.Bastille.Physics
 {
     public partial class DynamicBody : Body
     {
-        public int MaxVelocity = 1792;
+        public int MaxVelocity = Constants.TerminalVelocity;
 
         public void WarpTo(PointSubPx p)
         {
@@ -120,7 +120,7 @@ namespace TelraNix.Bastille.Physics
                 {
                     // The body gains 32 per call, capped at MaxVelocity, so from rest it reaches
                     // 1792 after 56 calls.
-                    this.Accelerate(Directions.Down, 32);
+                    this.Accelerate(Directions.Down, Constants.GravitySubPixelsPerFrameSquared);
                 }
             }
 
@@ -213,8 +213,8 @@ namespace TelraNix.Bastille.Physics
             // The 7936 cap is applied first, and MaxVelocity is then applied on the axis, so the
             // result never exceeds MaxVelocity. A body already faster in that direction keeps its
             // speed.
-            if (newSpeed > 7936)
-                newSpeed = 7936;
+            if (newSpeed > Constants.GlobalMaxVelocity)
+                newSpeed = Constants.GlobalMaxVelocity;
 
             switch (direction)
             {

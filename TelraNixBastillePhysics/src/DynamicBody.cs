@@ -89,7 +89,7 @@ namespace TelraNix.Bastille.Physics
                 // While supported, the hitbox stores its position relative to the support, so the
                 // body rides along as the support moves. The hitbox rebases itself on the switch,
                 // so the world position does not jump.
-                this.Hitbox.OffsetProvider = value ?? (IOffsetProvider)null;
+                this.Hitbox.OffsetProvider = value;
             }
         }
 

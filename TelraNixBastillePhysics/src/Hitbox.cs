@@ -66,9 +66,9 @@ namespace TelraNix.Bastille.Physics
         {
             get
             {
-                var zeroPalms = this.OffsetProvider == null ? new PointSubPx(0, 0) : this.OffsetProvider.PositionSubPx;
-                var worldX = this._positionSubPxRaw.X + zeroPalms.X;
-                var worldY = this._positionSubPxRaw.Y + zeroPalms.Y;
+                var offsetSubPx = this.OffsetProvider == null ? new PointSubPx(0, 0) : this.OffsetProvider.PositionSubPx;
+                var worldX = this._positionSubPxRaw.X + offsetSubPx.X;
+                var worldY = this._positionSubPxRaw.Y + offsetSubPx.Y;
                 // Integer division truncates toward zero, so negative coordinates round up.
                 return new Palms(worldX / Body.PalmSizeSubPx, worldY / Body.PalmSizeSubPx);
             }
@@ -81,9 +81,9 @@ namespace TelraNix.Bastille.Physics
         {
             get
             {
-                var zeroPalms = this.OffsetProvider == null ? new PointSubPx(0, 0) : this.OffsetProvider.PositionSubPx;
-                var worldX = this._positionSubPxRaw.X + zeroPalms.X;
-                var worldY = this._positionSubPxRaw.Y + zeroPalms.Y;
+                var offsetSubPx = this.OffsetProvider == null ? new PointSubPx(0, 0) : this.OffsetProvider.PositionSubPx;
+                var worldX = this._positionSubPxRaw.X + offsetSubPx.X;
+                var worldY = this._positionSubPxRaw.Y + offsetSubPx.Y;
                 return new PointPx(worldX / Body.PixelSizeSubPx, worldY / Body.PixelSizeSubPx);
             }
         }
@@ -92,9 +92,9 @@ namespace TelraNix.Bastille.Physics
         {
             get
             {
-                var zeroPalms = this.OffsetProvider == null ? new PointSubPx(0, 0) : this.OffsetProvider.PositionSubPx;
-                var worldX = this._positionSubPxRaw.X + zeroPalms.X;
-                var worldY = this._positionSubPxRaw.Y + zeroPalms.Y;
+                var offsetSubPx = this.OffsetProvider == null ? new PointSubPx(0, 0) : this.OffsetProvider.PositionSubPx;
+                var worldX = this._positionSubPxRaw.X + offsetSubPx.X;
+                var worldY = this._positionSubPxRaw.Y + offsetSubPx.Y;
                 return new PointSubPx(worldX, worldY);
             }
         }
@@ -106,9 +106,9 @@ namespace TelraNix.Bastille.Physics
         {
             get
             {
-                var zeroPalms = this.OffsetProvider == null ? new PointSubPx(0, 0) : this.OffsetProvider.PositionSubPx;
-                var worldX = this._positionSubPxRaw.X + zeroPalms.X;
-                var worldY = this._positionSubPxRaw.Y + zeroPalms.Y;
+                var offsetSubPx = this.OffsetProvider == null ? new PointSubPx(0, 0) : this.OffsetProvider.PositionSubPx;
+                var worldX = this._positionSubPxRaw.X + offsetSubPx.X;
+                var worldY = this._positionSubPxRaw.Y + offsetSubPx.Y;
                 // The rectangle is centred on the position and is two half-sizes wide and tall.
                 return new Rectangle(worldX - HalfWidthSubPx, worldY - HalfHeightSubPx, HalfWidthSubPx * 2, HalfHeightSubPx * 2);
             }

@@ -34,13 +34,13 @@ namespace TelraNix.Bastille.Physics
             MovingType = movingType;
             Clipper = new Clipper(clipMode);
             ForceCompass = new ForceCompass();
-            ClipProirity = ClipPriorities.Normal;
+            ClipPriority = ClipPriorities.Normal;
         }
 
         public KinematicMovingTypes MovingType { get; private set; }
         public Clipper Clipper { get; private set; }
         public ForceCompass ForceCompass { get; private set; }
-        public ClipPriorities ClipProirity { get; private set; }
+        public ClipPriorities ClipPriority { get; private set; }
         public bool CannotSupport { get; set; }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace TelraNix.Bastille.Physics.Dynamics
             this.ClipEdge = clipEdge;
             // Copied when the operation is built, so later changes to the wall's priority do not
             // affect it.
-            this.Priority = this.Wall.ClipProirity;
+            this.Priority = this.Wall.ClipPriority;
         }
 
         public void Execute()
