@@ -19,7 +19,7 @@ namespace TelraNix.Bastille.Actors
         private int _intangibleTimer;
         private int _freeFallTimer;
 
-        public Debris(Anim index, int clipDelay = 0, float settleAngle = 0) : base(false, false)
+        public Debris(Anim anim, int clipDelay = 0, float settleAngle = 0) : base(false, false)
         {
             SettleAngle = settleAngle;
             ClipDelay = clipDelay;
@@ -31,7 +31,7 @@ namespace TelraNix.Bastille.Actors
             {
                 DynamicBody.SuspendClipping = true;
             }
-            Sprite.Animation = index;
+            Sprite.Animation = anim;
             Sprite.Layer = SpriteLayers.Debris;
 
             SetStartingLife(200);

@@ -31,7 +31,7 @@ namespace TelraNix.Bastille.Actors
         public virtual void OnDestroyed(Actor hostActor) { }
         protected Debris SpawnDebris(Palms pos, int velocityX, int velocityY, Microsoft.Xna.Framework.Color tintColor)
         {
-            Debris deathLump = new Debris(DebrisIndex, 0, 0);
+            Debris deathLump = new Debris(DebrisAnim, 0, 0);
             deathLump.WarpToWorldPosition(pos);
             deathLump.DynamicBody.SetVelocityVector(velocityX, velocityY);
             deathLump.Sprite.DrawColor = tintColor;
@@ -50,7 +50,7 @@ namespace TelraNix.Bastille.Actors
         /// An instance field on a shared object: TNT changes it, and the change remains for the
         /// next use.
         /// </summary>
-        protected Anim DebrisIndex = AnimFactory.CreateSingle(TileSets.Gadgets, 6, 7);
+        protected Anim DebrisAnim = AnimFactory.CreateSingle(TileSets.Gadgets, 6, 7);
     }
 
     class Metal : Material
@@ -88,8 +88,7 @@ namespace TelraNix.Bastille.Actors
             Anim defaultFrame = hostActor.Sprite.Animation;
             // The melting particle reuses the actor's current frame, so it fades out looking like
             // the block.
-            var particle = new IceMelting(hostActor.WorldPosition, defaultFrame);
-            hostActor.MyRoom.AddActor(particle);
+            hostActor.MyRoom.AddActor(new IceMelting(hostActor.WorldPosition, defaultFrame));
 
             DustMaker.SpawnDust(hostActor, Directions.None, new Microsoft.Xna.Framework.Vector2(0, -32f), 2.2f, DustTypes.CentralHardEdge);
             DustMaker.SpawnDust(hostActor, Directions.None, Microsoft.Xna.Framework.Vector2.Zero, 1.8f, DustTypes.CentralHardEdge);
@@ -135,18 +134,18 @@ namespace TelraNix.Bastille.Actors
         public static readonly Anim ExplosionAnim = AnimFactory.CreateMulti(TileSets.Particles, new Microsoft.Xna.Framework.Rectangle(0, 881, 125, 143), 4, 5);
 
         /// <summary>
-        /// Order matters: DebrisIndex is set to the top piece for the two upward chunks (velocity Y
+        /// Order matters: DebrisAnim is set to the top piece for the two upward chunks (velocity Y
         /// -384), then to the bottom piece for the two lower ones (128), and it stays at the bottom
         /// piece afterward.
         /// </summary>
         public override void OnDestroyed(Actor hostActor)
         {
             SoundEffects.Woodbreak.Play();
-            this.DebrisIndex = hostActor.DebrisTop;
+            this.DebrisAnim = hostActor.DebrisTop;
             hostActor.MyRoom.AddActor(SpawnDebris(hostActor.WorldPosition, -256, -384));
             hostActor.MyRoom.AddActor(SpawnDebris(hostActor.WorldPosition, 256, -384));
 
-            this.DebrisIndex = hostActor.DebrisBottom;
+            this.DebrisAnim = hostActor.DebrisBottom;
             hostActor.MyRoom.AddActor(SpawnDebris(hostActor.WorldPosition, -256, 128));
             hostActor.MyRoom.AddActor(SpawnDebris(hostActor.WorldPosition, 256, 128));
         }

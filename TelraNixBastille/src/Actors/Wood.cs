@@ -19,10 +19,10 @@ namespace TelraNix.Bastille.Actors {
             Color debrisColor = hostActor.DebrisColor;
             // Set before each pair is spawned, so the first two pieces take DebrisTop and the last
             // two take DebrisBottom.
-            DebrisIndex = hostActor.DebrisTop;
+            DebrisAnim = hostActor.DebrisTop;
             hostActor.MyRoom.AddActor(SpawnDebris(hostActor.WorldPosition, -256, -384, debrisColor));
             hostActor.MyRoom.AddActor(SpawnDebris(hostActor.WorldPosition, 256, -384, debrisColor));
-            DebrisIndex = hostActor.DebrisBottom;
+            DebrisAnim = hostActor.DebrisBottom;
             hostActor.MyRoom.AddActor(SpawnDebris(hostActor.WorldPosition, -256, 128, debrisColor));
             hostActor.MyRoom.AddActor(SpawnDebris(hostActor.WorldPosition, 256, 128, debrisColor));
         }

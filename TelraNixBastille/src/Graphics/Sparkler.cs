@@ -30,11 +30,10 @@ namespace TelraNix.Bastille.Graphics
             this.RangePx = rangePx;
             this.DrawColor = Color.White;
 
-            int num = totalSprites;
-            this.Sprites = new Sprite[num];
-            this.DrawPositions = new PointPx[num];
-            this.StartTimes = new int[num];
-            this.FloatCounters = new int[num];
+            this.Sprites = new Sprite[totalSprites];
+            this.DrawPositions = new PointPx[totalSprites];
+            this.StartTimes = new int[totalSprites];
+            this.FloatCounters = new int[totalSprites];
 
             for (int i = 0; i < this.Sprites.Length; i++)
             {
@@ -43,7 +42,7 @@ namespace TelraNix.Bastille.Graphics
                 this.Sprites[i].Rotator.Set(Directions.Left);
                 // Start times spread evenly over one cycle. With a 24-frame animation and 6
                 // sprites they are 0, 4, 8, 12, 16 and 20, truncated to whole frames.
-                this.StartTimes[i] = (int)((float)MyAnim.AnimationTimeInFrames / (float)num * i);
+                this.StartTimes[i] = (int)((float)MyAnim.AnimationTimeInFrames / totalSprites * i);
             }
 
             this.StartTimer = new Timer(MyAnim.AnimationTimeInFrames);
@@ -65,11 +64,10 @@ namespace TelraNix.Bastille.Graphics
                 {
                     if (this.StartTimes[i] == this.StartTimer.T)
                     {
-                        int num = this.RangePx;
                         // Two random offsets are summed, so a sparkle can land up to about twice
                         // RangePx from screenPos on each axis, e.g. about ±50 for 25.
-                        PointPx pos = new PointPx(RNG.RandomNumber(-num, num), RNG.RandomNumber(-num, num));
-                        PointPx offset = new PointPx(RNG.RandomNumber(-num, num), RNG.RandomNumber(-num, num));
+                        PointPx pos = new PointPx(RNG.RandomNumber(-RangePx, RangePx), RNG.RandomNumber(-RangePx, RangePx));
+                        PointPx offset = new PointPx(RNG.RandomNumber(-RangePx, RangePx), RNG.RandomNumber(-RangePx, RangePx));
                         // The position is fixed at launch; later screenPos changes do not move a
                         // sparkle that is already playing.
                         this.DrawPositions[i] = screenPos + pos + offset;

@@ -154,11 +154,11 @@ public abstract partial class Creature : DynamicActor
                 // position is destroyed. A 4096-subpixel shift gives 16, which is over the default
                 // tolerance of 14.
                 PointSubPx delta = DynamicBody.PositionSubPx - _lastSafePosition;
-                int deltaXPx = Math.Abs(delta.X / 256);
-                int deltaYPx = Math.Abs(delta.Y / 256);
-                if (deltaXPx > SquishTolerancePalms || deltaYPx > SquishTolerancePalms)
+                int deltaXPalms = Math.Abs(delta.X / Body.PalmSizeSubPx);
+                int deltaYPalms = Math.Abs(delta.Y / Body.PalmSizeSubPx);
+                if (deltaXPalms > SquishTolerancePalms || deltaYPalms > SquishTolerancePalms)
                 {
-                    Squish("Tolerance exceeded: " + deltaXPx + ", " + deltaYPx);
+                    Squish("Tolerance exceeded: " + deltaXPalms + ", " + deltaYPalms);
                     return;
                 }
             }
@@ -237,7 +237,7 @@ public abstract partial class Creature : DynamicActor
             }
 
             // While it is being pushed out, the sprite is held at the last safe position.
-            ForceDrawPosition = new PointPx(_lastSafePosition.X / 64, _lastSafePosition.Y / 64);
+            ForceDrawPosition = new PointPx(_lastSafePosition.X / Body.PixelSizeSubPx, _lastSafePosition.Y / Body.PixelSizeSubPx);
             Vector2 vectorSum = new Vector2();
             for (int i = 0; i < reactorArray.Length; i++)
             {

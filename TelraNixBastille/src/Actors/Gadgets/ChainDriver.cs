@@ -93,9 +93,9 @@ namespace TelraNix.Bastille.Actors.Gadgets
             base.SetIntention();
         }
 
-        public void SetRotationRate(int torque)
+        public void SetRotationRate(int rate)
         {
-            RotationRate = torque;
+            RotationRate = rate;
         }
 
         public override void Draw(RenderGroup rg)

@@ -5,6 +5,6 @@ namespace TelraNix.Bastille.Actors.Gadgets
     /// </summary>
     public interface IChainNode
     {
-        void SetRotationRate(int torque);
+        void SetRotationRate(int rate);
     }
 }

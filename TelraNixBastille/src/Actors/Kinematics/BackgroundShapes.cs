@@ -48,11 +48,11 @@ namespace TelraNix.Bastille.Actors.Kinematics
             // A StyleIndex outside 0 to 10 throws IndexOutOfRangeException on the array reads.
             int i = thingDef.StyleIndex; // i is a value from 0 - 10
             var fillCoord = Coords[i];
-            var rotator = Rotations[i];
+            var rotation = Rotations[i];
 
             // Style 6, for example, gives cell (5,2) rotated Left.
             Sprite.Animation = AnimFactory.CreateSingle(tileSet, fillCoord.X, fillCoord.Y, default(PointPx));
-            Sprite.Rotator.Set(rotator);
+            Sprite.Rotator.Set(rotation);
         }
     }
 }
