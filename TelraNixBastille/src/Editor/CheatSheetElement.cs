@@ -45,7 +45,7 @@ namespace TelraNix.Bastille.Editor
             User.PlayerOneController.GetButtonMappedToAction(MappedAction, out padButton);
 
             // Fix up stuff for display
-            bool f = false;
+            bool keyNotMapped = false;
             Keys kMapped = Keys.A;
             // An action with no key mapping leaves Hotkey at its previous value instead of
             // throwing.
@@ -55,9 +55,9 @@ namespace TelraNix.Bastille.Editor
             }
             catch (KeyNotFoundException)
             {
-                f = true;
+                keyNotMapped = true;
             }
-            if (!f)
+            if (!keyNotMapped)
                 Hotkey = kMapped.GetShortName();
 
         }

@@ -328,10 +328,10 @@ namespace TelraNix.Bastille.LevelData
 		public TileSets AltTileset { get; private set; }
 		public void NextAltTileset()
 		{
-			// Cycles forward and wraps back to Prison once the value reaches 10; PrevAltTileset
+			// Cycles forward and wraps back to Prison once the value reaches TOTAL_REGIONS; PrevAltTileset
 			// wraps the other way to Overgrowth.
 			AltTileset = ((TileSets)((int)AltTileset + 1));
-			if ((int)AltTileset >= 10)
+			if (AltTileset >= TileSets.TOTAL_REGIONS)
 				AltTileset = TileSets.Prison;
 
 			AltTilesetChanged(this, null);
@@ -348,9 +348,9 @@ namespace TelraNix.Bastille.LevelData
 		/// The alt tileset flag picks the tileset for every actor at the cell, so both the main and
 		/// background locations are reported as changed.
 		/// </summary>
-		public void SetAltTileset(RoomLocation loc, bool b)
+		public void SetAltTileset(RoomLocation loc, bool useAltTileset)
 		{
-			Layers.AltTileset[loc.X, loc.Y] = (byte)(b ? 1 : 0);
+			Layers.AltTileset[loc.X, loc.Y] = (byte)(useAltTileset ? 1 : 0);
 			var foregroundLoc = new RoomLocation(loc.X, loc.Y, RoomLayers.Main);
 			LayerChanged(this, foregroundLoc);
 			var backgroundLoc = new RoomLocation(loc.X, loc.Y, RoomLayers.Backdrop);
@@ -440,8 +440,7 @@ namespace TelraNix.Bastille.LevelData
 				{
 					if(i == 0 || i == ret.Height - 1 || j == 0 || j == ret.Width - 1)
 					{
-						ThingDef wall = new ThingDef(ThingTypes.Wall);
-						ret.MainLayer[j, i] = wall;
+						ret.MainLayer[j, i] = new ThingDef(ThingTypes.Wall);
 					}
 				}
 			}
@@ -503,12 +502,12 @@ namespace TelraNix.Bastille.LevelData
 							// actor for the background thing.
 							actorList.Add(eDoor);
 
-							Actor foreDoor = Actor.Create(this[sloc].Thing, setTileset, sloc);
+							Actor backgroundActor = Actor.Create(this[sloc].Thing, setTileset, sloc);
 
-							if(foreDoor != null)
+							if(backgroundActor != null)
 							{
-								actorList.Add(foreDoor);
-								foreDoor.SourceDef = BgLayer[i, j];
+								actorList.Add(backgroundActor);
+								backgroundActor.SourceDef = BgLayer[i, j];
 							}
 							else
 							{
@@ -636,13 +635,13 @@ namespace TelraNix.Bastille.LevelData
 		/// toggle the neighbor's flag and report the neighbor's location, while South and East
 		/// toggle this tile's own flag.
 		/// </summary>
-		internal bool TrySetMerge(RoomLocation pos, Directions rs)
+		internal bool TrySetMerge(RoomLocation pos, Directions direction)
 		{
 			ThingDef thingA, thingB;
 
 			var layer = pos.Layer == RoomLayers.Main ? MainLayer : BgLayer;
 
-			switch (rs)
+			switch (direction)
 			{
 				case Directions.North:
 					// A neighbor off the room's edge cannot be merged with, so the call reports
@@ -651,7 +650,7 @@ namespace TelraNix.Bastille.LevelData
 						return false;
 					thingA = layer[pos.X, pos.Y];
 					thingB = layer[pos.X, pos.Y - 1];
-					if (thingA.CanMergeWidth(thingB))
+					if (thingA.CanMergeWith(thingB))
 					{
 						layer[pos.X, pos.Y - 1].MergeDown = !layer[pos.X, pos.Y - 1].MergeDown;
 						if (LayerChanged != null)
@@ -665,7 +664,7 @@ namespace TelraNix.Bastille.LevelData
 						return false;
 					thingA = layer[pos.X, pos.Y];
 					thingB = layer[pos.X, pos.Y + 1];
-					if (thingA.CanMergeWidth(thingB))
+					if (thingA.CanMergeWith(thingB))
 					{
 						layer[pos.X, pos.Y].MergeDown = !layer[pos.X, pos.Y].MergeDown;
 						if (LayerChanged != null)
@@ -679,7 +678,7 @@ namespace TelraNix.Bastille.LevelData
 						return false;
 					thingA = layer[pos.X, pos.Y];
 					thingB = layer[pos.X - 1, pos.Y];
-					if (thingA.CanMergeWidth(thingB))
+					if (thingA.CanMergeWith(thingB))
 					{
 						layer[pos.X - 1, pos.Y].MergeRight = !layer[pos.X - 1, pos.Y].MergeRight;
 						if (LayerChanged != null)
@@ -693,7 +692,7 @@ namespace TelraNix.Bastille.LevelData
 						return false;
 					thingA = layer[pos.X, pos.Y];
 					thingB = layer[pos.X + 1, pos.Y];
-					if (thingA.CanMergeWidth(thingB))
+					if (thingA.CanMergeWith(thingB))
 					{
 						layer[pos.X, pos.Y].MergeRight = !layer[pos.X, pos.Y].MergeRight;
 						if (LayerChanged != null)
@@ -727,7 +726,7 @@ namespace TelraNix.Bastille.LevelData
 
 			if(left.Thing.MergeRight)
 			{
-				if(!left.Thing.CanMergeWidth(current.Thing))
+				if(!left.Thing.CanMergeWith(current.Thing))
 				{
 					var leftThing = left.Thing;
 					leftThing.MergeRight = false;
@@ -736,7 +735,7 @@ namespace TelraNix.Bastille.LevelData
 			}
 			if(north.Thing.MergeDown)
 			{
-				if(!north.Thing.CanMergeWidth(current.Thing))
+				if(!north.Thing.CanMergeWith(current.Thing))
 				{
 					var northThing = north.Thing;
 					northThing.MergeDown = false;
@@ -1063,7 +1062,7 @@ namespace TelraNix.Bastille.LevelData
 					AltTileset = ((TileSets)(int.Parse(reader["AltTileset"])));
 				// This is the same upper bound NextAltTileset wraps at, so a loaded value is
 				// brought back into the cycle.
-				if ((int)AltTileset >= 10)
+				if (AltTileset >= TileSets.TOTAL_REGIONS)
 					AltTileset = TileSets.Prison;
 
 				StartPosition = reader["PlayerStartPosition"].ToPointFromCleanXml();
@@ -1121,8 +1120,7 @@ namespace TelraNix.Bastille.LevelData
 
 			if(reader.LocalName == "EnvironmentFx")
 			{
-				var typeint = int.Parse(reader["Type"]);
-				EnvironmentFxType = (EnvironmentFxTypes)typeint;
+				EnvironmentFxType = (EnvironmentFxTypes)int.Parse(reader["Type"]);
 
 				reader.Read();
 			}
@@ -1138,8 +1136,7 @@ namespace TelraNix.Bastille.LevelData
 					var line = lines[lineIndex];
 					for(int tileIndex = 0; tileIndex < line.Length; tileIndex++)
 					{
-						var indexByte = line[tileIndex];
-						Layers.AltTileset[tileIndex, lineIndex] = (byte)(indexByte == '0' ? 0 : 1);
+						Layers.AltTileset[tileIndex, lineIndex] = (byte)(line[tileIndex] == '0' ? 0 : 1);
 					}
 				}
 			}
@@ -1190,9 +1187,9 @@ namespace TelraNix.Bastille.LevelData
 
 			// The result is indexed [y][x] and holds only the pieces as written, with no
 			// main/background split.
-			var backgroundLayer = new ThingDef[height][];
+			var cells = new ThingDef[height][];
 			for(int i = 0; i < height; i++)
-				backgroundLayer[i] = new ThingDef[width];
+				cells[i] = new ThingDef[width];
 			for(int j = 0; j < arrayString.Length; j++)
 			{
 				var str = arrayString[j];
@@ -1202,10 +1199,10 @@ namespace TelraNix.Bastille.LevelData
 				var x = j % width;
 				var y = j / width;
 
-				backgroundLayer[y][x] = ThingDef.FromSerializedString(str);
+				cells[y][x] = ThingDef.FromSerializedString(str);
 			}
 
-			return backgroundLayer;
+			return cells;
 		}
 
 		public void WriteXml(XmlWriter writer)
@@ -1229,10 +1226,7 @@ namespace TelraNix.Bastille.LevelData
 			{
 				for (int i = 0; i < Width; i++)
 				{
-					var thing = MainLayer[i, j];
-					var serialized = thing.ToSerializedString();
-
-					writer.WriteString(serialized);
+					writer.WriteString(MainLayer[i, j].ToSerializedString());
 
 					var bgthing = BgLayer[i, j];
 					if (bgthing.ThingType != ThingTypes.Emptiness)

@@ -60,7 +60,7 @@ namespace TelraNix.Bastille.LevelData
         /// <summary>
         /// Two neighbours merge only when they are the same kind of thing; Emptiness never merges.
         /// </summary>
-        public bool CanMergeWidth(ThingDef other)
+        public bool CanMergeWith(ThingDef other)
         {
             return ThingType != ThingTypes.Emptiness && ThingType == other.ThingType;
         }
