@@ -49,7 +49,7 @@ namespace TelraNix.Bastille
         {
             // Does nothing when the file is missing or has another extension; the comparison is
             // case-sensitive, so a ".MAAAP2" file is left in place.
-            if (File.Exists(filename) && Path.GetExtension(filename) == ".maaap2")
+            if (File.Exists(filename) && Path.GetExtension(filename) == Constants.WorldFilenameSuffix)
             {
                 File.Delete(filename);
             }

@@ -136,7 +136,7 @@ namespace TelraNix.Bastille {
                     handler = ServeIncludedStaticFile(context, path);
 
                 if (handler == null)
-                    handler = ServeError(context, 404, "Invalid address: " + path);
+                    handler = ServeError(context, (int)HttpStatusCode.NotFound, "Invalid address: " + path);
 
                 var fHandler = Scheduler.Start(handler, TaskExecutionPolicy.RunWhenFutureAwaited);
 
@@ -146,7 +146,7 @@ namespace TelraNix.Bastille {
                     Console.WriteLine("Error in handler for '{0}': {1}", path, fHandler.Error);
 
                     try {
-                        context.Response.StatusCode = 500;
+                        context.Response.StatusCode = (int)HttpStatusCode.InternalServerError;
                         context.Response.StatusDescription = "Internal server error";
                         context.Response.Close();
                     } catch (InvalidOperationException) {

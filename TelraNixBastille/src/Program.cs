@@ -34,8 +34,7 @@ namespace TelraNix.Bastille
         [STAThread]
         static void Main(string[] args)
         {
-            string path = Path.GetTempPath();
-            var debugLog = new TextWriterTraceListener(File.CreateText(path + @"EscapeGoat_DebugLog.txt"));
+            var debugLog = new TextWriterTraceListener(File.CreateText(Path.GetTempPath() + @"EscapeGoat_DebugLog.txt"));
             Trace.Listeners.Add(debugLog);
 
             try

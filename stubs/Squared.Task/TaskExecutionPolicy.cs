@@ -1,5 +1,5 @@
 // Stand-in for the Squared.Task library (a cooperative task scheduler for IEnumerator<object>
-// tasks), written from the game's callers in LevelSharingService.
+// tasks): how a started task runs.
 
 namespace Squared.Task
 {

@@ -7,9 +7,8 @@ namespace TelraNix.Bastille.Achievements
 
         public override bool CheckIfAccomplished(GameState gameState)
         {
-            int secretRoomCount = gameState.GetSecretRoomsFound();
             // Any positive count qualifies, so finding one secret room is enough.
-            return secretRoomCount > 0;
+            return gameState.GetSecretRoomsFound() > 0;
         }
     }
 }

@@ -9,8 +9,7 @@ namespace TelraNix.Bastille.Achievements
         /// </summary>
         public override bool CheckIfAccomplished(GameState gameState)
         {
-            int secretRoomsBeaten = gameState.GetSecretRoomsBeaten();
-            return secretRoomsBeaten >= Num;
+            return gameState.GetSecretRoomsBeaten() >= Num;
         }
     }
 }

@@ -9,8 +9,7 @@ namespace TelraNix.Bastille.Achievements
         /// </summary>
         public override bool CheckIfAccomplished(GameState gameState)
         {
-            int secretRoomCount = gameState.GetSecretRoomsFound();
-            return secretRoomCount >= Num;
+            return gameState.GetSecretRoomsFound() >= Num;
         }
     }
 }

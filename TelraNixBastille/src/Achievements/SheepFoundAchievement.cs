@@ -7,9 +7,8 @@ namespace TelraNix.Bastille.Achievements
 
         public override bool CheckIfAccomplished(GameState gameState)
         {
-            int sheepObtainedCount = gameState.GetSheepObtainedCount();
             // Requires exactly 16. A count above 16 does not satisfy this check.
-            return sheepObtainedCount == 16;
+            return gameState.GetSheepObtainedCount() == 16;
         }
     }
 }

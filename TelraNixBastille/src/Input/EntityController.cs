@@ -65,7 +65,7 @@ namespace TelraNix.Bastille.Input
 
         static readonly Dictionary<PlayerActions, Buttons> DefaultButtonMap = new Dictionary<PlayerActions, Buttons>()
         {
-            { PlayerActions.Nothing, (Buttons)0 },
+            { PlayerActions.Nothing, Buttons.None },
             { PlayerActions.CursorUp, Buttons.DPadUp },
             { PlayerActions.CursorDown, Buttons.DPadDown },
             { PlayerActions.CursorLeft, Buttons.DPadLeft },
@@ -169,7 +169,7 @@ namespace TelraNix.Bastille.Input
         {
             foreach (Buttons b in DefaultButtonMap.Values)
             {
-                if (b != 0 && state.IsButtonDown(b))
+                if (b != Buttons.None && state.IsButtonDown(b))
                     return true;
             }
             return false;
@@ -248,7 +248,7 @@ namespace TelraNix.Bastille.Input
             }
 
             Buttons button;
-            if (gamePad.IsConnected && DefaultButtonMap.TryGetValue(action, out button) && button != 0 && gamePad.IsButtonDown(button))
+            if (gamePad.IsConnected && DefaultButtonMap.TryGetValue(action, out button) && button != Buttons.None && gamePad.IsButtonDown(button))
                 return true;
 
             return false;

@@ -93,7 +93,7 @@ namespace TelraNix.Bastille.Scenes
 
 			AddChildControl(Fader);
 			Focused += new EventHandler(PlayStatisticsScene_Focused);
-			Closed += new EventHandler(_storyViewer_Closed);
+			Closed += new EventHandler(PlayStatisticsScene_Closed);
 			// Stays hidden until focused; the Focused handler fills in the text and starts the
 			// fade-in.
 			Visible = false;
@@ -103,13 +103,11 @@ namespace TelraNix.Bastille.Scenes
 		{
 			Fader.FadeIn();
 
-			LevelData.WorldDef worldDef = SceneManager.ActionSceneInstance.MyWorldDef;
 			GameState gameState = SceneManager.ActionSceneInstance.GameState;
 
 			// Without a game state the stat lines keep whatever text they already hold.
 			if(gameState != null)
 			{
-				string title = worldDef.Title;
 				CampaignNameSprite.Text = "Stronghold of Toragos";
 				CampaignNameSprite.Center(3);
 
@@ -150,7 +148,7 @@ namespace TelraNix.Bastille.Scenes
 			}
 		}
 
-		private void _storyViewer_Closed(object sender, EventArgs e)
+		private void PlayStatisticsScene_Closed(object sender, EventArgs e)
 		{
 			SceneManager.EnterScene(GameScenes.SplashScreen, true);
 		}

@@ -114,7 +114,7 @@ namespace TelraNix.Bastille.SettingsMenu
                 
                 // Ends up true only when no key is pressed. Together with the mouse flag below, it
                 // re-arms capture once everything is released.
-                bool isAnyKeyDown = false;
+                bool areKeysReleased = false;
                 var keyboardState = Keyboard.GetState();
                 if (keyboardState.GetPressedKeys().Length > 0)
                 {
@@ -145,12 +145,12 @@ namespace TelraNix.Bastille.SettingsMenu
                 }
                 else
                 {
-                    isAnyKeyDown = true;
+                    areKeysReleased = true;
                 }
                 #endregion
                 #region Check whether we're holding down a valid mouse button
 
-                bool isMouseBtnDown = false;
+                bool areMouseButtonsReleased = false;
                 var mouseState = Mouse.GetState();
                 // Left is checked first, so it wins when both buttons are down. Other buttons
                 // count as released.
@@ -172,12 +172,12 @@ namespace TelraNix.Bastille.SettingsMenu
                 }
                 else
                 {
-                    isMouseBtnDown = true;
+                    areMouseButtonsReleased = true;
                 }
                 #endregion
 
                 // allow capture on next update
-                if (isAnyKeyDown && isMouseBtnDown)
+                if (areKeysReleased && areMouseButtonsReleased)
                     _readyToCaptureKey = true;
             }
             

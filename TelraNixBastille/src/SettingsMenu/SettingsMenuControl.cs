@@ -150,8 +150,7 @@ namespace TelraNix.Bastille.SettingsMenu
 
         void _languageMenu_Closed(object sender, EventArgs e)
         {
-            var code = _languageMenu.SelectedLanguageCode;
-            _settings.Language = code;
+            _settings.Language = _languageMenu.SelectedLanguageCode;
 
             _settings.Save();
             BastilleGame.Instance.InitializeScenes();

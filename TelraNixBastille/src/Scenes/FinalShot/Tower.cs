@@ -47,8 +47,7 @@ namespace TelraNix.Bastille.Scenes.FinalShot
 			int delay = 0;
 			for (int x = 0; x < Pieces.Length; x++)
 			{
-				TowerPiece tp = Pieces[x];
-				tp.SetFallDelay(delay);
+				Pieces[x].SetFallDelay(delay);
 				delay += PieceDelays[x];
 			}
 		}
