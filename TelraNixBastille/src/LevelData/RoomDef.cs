@@ -328,8 +328,8 @@ namespace TelraNix.Bastille.LevelData
 		public TileSets AltTileset { get; private set; }
 		public void NextAltTileset()
 		{
-			// Cycles forward and wraps back to Prison once the value reaches TOTAL_REGIONS; PrevAltTileset
-			// wraps the other way to Overgrowth.
+			// Cycles forward and wraps back to Prison once the value reaches TOTAL_REGIONS;
+			// PrevAltTileset wraps the other way to Overgrowth.
 			AltTileset = ((TileSets)((int)AltTileset + 1));
 			if (AltTileset >= TileSets.TOTAL_REGIONS)
 				AltTileset = TileSets.Prison;
